@@ -19,6 +19,7 @@ public class CompositeButtonPainter : MonoBehaviour
 	public enum State
 	{
 		Default,
+		Normal = Default,
 		Disabled,
 		Active
 	}

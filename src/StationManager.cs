@@ -50,7 +50,7 @@ public class StationManager : MonoBehaviour {
         stations = new List<Station>();
     }
 
-    public Station AddStation(string starterId, string id, float frequency, bool audiomatic, StationScriptableObject scriptableObjectOverride = null) {
+    public Station AddStation(string starterId, string id, float frequency, bool audiomatic = false, StationScriptableObject scriptableObjectOverride = null) {
         var s = CreateStationObject(starterId, id, frequency, audiomatic, scriptableObjectOverride);
         stations.Add(s);
         return s;

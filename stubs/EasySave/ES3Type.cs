@@ -1,0 +1,412 @@
+// Stand-in for Easy Save 3's types: how each kind of value becomes JSON and back (built-ins, the project's ES3Types, collections, plain classes).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public abstract class ES3Type
+{
+    public Type type;
+
+    public ES3Type(Type type)
+    {
+        this.type = type;
+    }
+
+    internal abstract JToken Write(object value);
+
+    internal abstract object Read<T>(JToken token);
+
+    internal static bool IsNull(JToken token)
+    {
+        return token == null || token.Type == JTokenType.Null;
+    }
+}
+
+/// <summary>A class or struct written as a JSON object, one property at a time.</summary>
+public abstract class ES3ObjectType : ES3Type
+{
+    public ES3ObjectType(Type type) : base(type)
+    {
+    }
+
+    protected abstract void WriteObject(object obj, ES3Writer writer);
+
+    protected abstract void ReadObject<T>(ES3Reader reader, object obj);
+
+    protected abstract object ReadObject<T>(ES3Reader reader);
+
+    internal override JToken Write(object value)
+    {
+        if (value == null)
+        {
+            return JValue.CreateNull();
+        }
+        var writer = new ES3Writer();
+        WriteObject(value, writer);
+        return writer.obj;
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        if (IsNull(token))
+        {
+            return null;
+        }
+        return ReadObject<T>(new ES3Reader((JObject)token));
+    }
+}
+
+/// <summary>An array written as a JSON array through its element type.</summary>
+public class ES3ArrayType : ES3Type
+{
+    public ES3Type elementType;
+
+    public ES3ArrayType(Type arrayType, ES3Type elementType) : base(arrayType)
+    {
+        this.elementType = elementType;
+    }
+
+    internal override JToken Write(object value)
+    {
+        if (value == null)
+        {
+            return JValue.CreateNull();
+        }
+        var array = new JArray();
+        foreach (object item in (Array)value)
+        {
+            array.Add(elementType.Write(item));
+        }
+        return array;
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        if (IsNull(token))
+        {
+            return null;
+        }
+        var items = (JArray)token;
+        Array array = Array.CreateInstance(type.GetElementType(), items.Count);
+        for (int i = 0; i < items.Count; i++)
+        {
+            array.SetValue(elementType.Read<object>(items[i]), i);
+        }
+        return array;
+    }
+}
+
+/// <summary>A List&lt;T&gt; written as a JSON array through its element type.</summary>
+public class ES3ListType : ES3Type
+{
+    public ES3Type elementType;
+
+    public ES3ListType(Type listType, ES3Type elementType) : base(listType)
+    {
+        this.elementType = elementType;
+    }
+
+    internal override JToken Write(object value)
+    {
+        if (value == null)
+        {
+            return JValue.CreateNull();
+        }
+        var array = new JArray();
+        foreach (object item in (IList)value)
+        {
+            array.Add(elementType.Write(item));
+        }
+        return array;
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        if (IsNull(token))
+        {
+            return null;
+        }
+        var list = (IList)Activator.CreateInstance(type);
+        foreach (JToken item in (JArray)token)
+        {
+            list.Add(elementType.Read<object>(item));
+        }
+        return list;
+    }
+}
+
+/// <summary>
+/// A Dictionary&lt;K,V&gt; written as a JSON object: string keys as they are, other keys as their
+/// JSON text.
+/// </summary>
+public class ES3DictionaryType : ES3Type
+{
+    public ES3Type keyType;
+    public ES3Type valueType;
+
+    public ES3DictionaryType(Type dictionaryType, ES3Type keyType, ES3Type valueType) : base(dictionaryType)
+    {
+        this.keyType = keyType;
+        this.valueType = valueType;
+    }
+
+    internal override JToken Write(object value)
+    {
+        if (value == null)
+        {
+            return JValue.CreateNull();
+        }
+        var obj = new JObject();
+        foreach (DictionaryEntry entry in (IDictionary)value)
+        {
+            JToken key = keyType.Write(entry.Key);
+            string name = key.Type == JTokenType.String ? (string)key : key.ToString(Formatting.None);
+            obj[name] = valueType.Write(entry.Value);
+        }
+        return obj;
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        if (IsNull(token))
+        {
+            return null;
+        }
+        var dictionary = (IDictionary)Activator.CreateInstance(type);
+        bool stringKeys = keyType.type == typeof(string);
+        foreach (JProperty property in ((JObject)token).Properties())
+        {
+            JToken key = stringKeys ? new JValue(property.Name) : JToken.Parse(property.Name);
+            dictionary[keyType.Read<object>(key)] = valueType.Read<object>(property.Value);
+        }
+        return dictionary;
+    }
+}
+
+/// <summary>
+/// A class with no ES3Type of its own (such as HintTrigger): its public fields, each through its
+/// own type. It needs a parameterless constructor to be read back.
+/// </summary>
+public class ES3ReflectedType : ES3ObjectType
+{
+    public ES3ReflectedType(Type type) : base(type)
+    {
+    }
+
+    IEnumerable<FieldInfo> Fields()
+    {
+        return type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral);
+    }
+
+    protected override void WriteObject(object obj, ES3Writer writer)
+    {
+        foreach (FieldInfo field in Fields())
+        {
+            writer.WriteProperty(field.Name, field.GetValue(obj), ES3TypeMgr.Get(field.FieldType));
+        }
+    }
+
+    protected override void ReadObject<T>(ES3Reader reader, object obj)
+    {
+        foreach (string propertyName in reader.Properties)
+        {
+            FieldInfo field = Fields().FirstOrDefault(f => f.Name == propertyName);
+            if (field == null)
+            {
+                reader.Skip();
+                continue;
+            }
+            field.SetValue(obj, reader.Read<object>(ES3TypeMgr.Get(field.FieldType)));
+        }
+    }
+
+    protected override object ReadObject<T>(ES3Reader reader)
+    {
+        object instance = Activator.CreateInstance(type);
+        ReadObject<T>(reader, instance);
+        return instance;
+    }
+}
+
+public class ES3Type_string : ES3Type
+{
+    public static ES3Type Instance = new ES3Type_string();
+
+    ES3Type_string() : base(typeof(string))
+    {
+    }
+
+    internal override JToken Write(object value)
+    {
+        return value == null ? JValue.CreateNull() : new JValue((string)value);
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        return IsNull(token) ? null : (string)token;
+    }
+}
+
+public class ES3Type_bool : ES3Type
+{
+    public static ES3Type Instance = new ES3Type_bool();
+
+    ES3Type_bool() : base(typeof(bool))
+    {
+    }
+
+    internal override JToken Write(object value)
+    {
+        return new JValue((bool)value);
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        return (bool)token;
+    }
+}
+
+public class ES3Type_int : ES3Type
+{
+    public static ES3Type Instance = new ES3Type_int();
+
+    ES3Type_int() : base(typeof(int))
+    {
+    }
+
+    internal override JToken Write(object value)
+    {
+        return new JValue((long)(int)value);
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        return (int)token;
+    }
+}
+
+public class ES3Type_float : ES3Type
+{
+    public static ES3Type Instance = new ES3Type_float();
+
+    ES3Type_float() : base(typeof(float))
+    {
+    }
+
+    internal override JToken Write(object value)
+    {
+        return new JValue((float)value);
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        return (float)token;
+    }
+}
+
+/// <summary>
+/// Finds the ES3Type for a Type. Every non-abstract ES3Type subclass with a public parameterless
+/// constructor in the loaded assemblies is created once (which sets its static Instance); element
+/// types first, since array types capture their element type's Instance when constructed. Other
+/// arrays, lists, dictionaries and plain classes get a type built on first use.
+/// </summary>
+static class ES3TypeMgr
+{
+    static readonly Dictionary<Type, ES3Type> types = new Dictionary<Type, ES3Type>();
+    static readonly HashSet<Type> created = new HashSet<Type>();
+    static int scannedAssemblies;
+
+    internal static ES3Type Get(Type type)
+    {
+        lock (types)
+        {
+            ES3Type found;
+            if (types.Count == 0)
+            {
+                Add(ES3Type_string.Instance);
+                Add(ES3Type_bool.Instance);
+                Add(ES3Type_int.Instance);
+                Add(ES3Type_float.Instance);
+            }
+            if (types.TryGetValue(type, out found))
+            {
+                return found;
+            }
+            Scan();
+            if (types.TryGetValue(type, out found))
+            {
+                return found;
+            }
+            found = Build(type);
+            types[type] = found;
+            return found;
+        }
+    }
+
+    static void Add(ES3Type es3Type)
+    {
+        if (!types.ContainsKey(es3Type.type))
+        {
+            types[es3Type.type] = es3Type;
+        }
+    }
+
+    static void Scan()
+    {
+        Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+        if (assemblies.Length == scannedAssemblies)
+        {
+            return;
+        }
+        scannedAssemblies = assemblies.Length;
+        List<Type> found = assemblies.SelectMany(LoadableTypes)
+            .Where(t => typeof(ES3Type).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
+                && t.GetConstructor(Type.EmptyTypes) != null && !created.Contains(t))
+            .OrderBy(t => typeof(ES3ArrayType).IsAssignableFrom(t) ? 1 : 0)
+            .ToList();
+        foreach (Type t in found)
+        {
+            created.Add(t);
+            Add((ES3Type)Activator.CreateInstance(t));
+        }
+    }
+
+    static IEnumerable<Type> LoadableTypes(Assembly assembly)
+    {
+        try
+        {
+            return assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            return e.Types.Where(t => t != null);
+        }
+    }
+
+    static ES3Type Build(Type type)
+    {
+        if (type.IsArray && type.GetArrayRank() == 1)
+        {
+            return new ES3ArrayType(type, Get(type.GetElementType()));
+        }
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            return new ES3ListType(type, Get(type.GetGenericArguments()[0]));
+        }
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+        {
+            Type[] args = type.GetGenericArguments();
+            return new ES3DictionaryType(type, Get(args[0]), Get(args[1]));
+        }
+        if (type.IsPrimitive || type.IsEnum || type.IsAbstract || type.IsInterface || type == typeof(object)
+            || typeof(UnityEngine.Object).IsAssignableFrom(type))
+        {
+            throw new NotSupportedException("ES3Type for " + type.FullName + " is not supported by this stand-in.");
+        }
+        return new ES3ReflectedType(type);
+    }
+}

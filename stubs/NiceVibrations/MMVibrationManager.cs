@@ -1,0 +1,16 @@
+// Stand-in for Nice Vibrations (the haptics library): there is no vibration motor here, so the calls do nothing.
+namespace MoreMountains.NiceVibrations
+{
+    public enum HapticTypes { Selection, Success, Warning, Failure, LightImpact, MediumImpact, HeavyImpact }
+
+    public static class MMVibrationManager
+    {
+        public static void iOSInitializeHaptics()
+        {
+        }
+
+        public static void Haptic(HapticTypes type)
+        {
+        }
+    }
+}

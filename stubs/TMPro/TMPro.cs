@@ -1,0 +1,74 @@
+// Stand-in for TextMesh Pro (TMPro): TMP_Text/TextMeshProUGUI as UI graphics holding their text
+// and font style, the FontStyles flags, and TMP_InputField holding typed text.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    [Flags]
+    public enum FontStyles
+    {
+        Normal = 0,
+        Bold = 1,
+        Italic = 2,
+        Underline = 4,
+        LowerCase = 8,
+        UpperCase = 16,
+        SmallCaps = 32,
+        Strikethrough = 64
+    }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = string.Empty;
+        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
+
+        public virtual string text
+        {
+            get { return m_text; }
+            set { m_text = value; }
+        }
+
+        public FontStyles fontStyle
+        {
+            get { return m_fontStyle; }
+            set { m_fontStyle = value; }
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    public class TMP_InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        public OnChangeEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        /// <summary>Null is stored as the empty string; a changed text raises onValueChanged.</summary>
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                string newText = value ?? string.Empty;
+                if (m_Text == newText) return;
+                m_Text = newText;
+                m_OnValueChanged.Invoke(newText);
+            }
+        }
+    }
+}

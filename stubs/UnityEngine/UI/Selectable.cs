@@ -1,0 +1,212 @@
+// Stand-in for Unity UI's Selectable and Navigation (UnityEngine.UI): the base of Button, Toggle,
+// Slider and the input field, with its interactable flag, its hover and selection state and its
+// navigation to neighbouring Selectables.
+using System;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct Navigation
+    {
+        public enum Mode
+        {
+            None = 0,
+            Horizontal = 1,
+            Vertical = 2,
+            Automatic = 3,
+            Explicit = 4
+        }
+
+        [SerializeField] Mode m_Mode;
+        [SerializeField] Selectable m_SelectOnUp;
+        [SerializeField] Selectable m_SelectOnDown;
+        [SerializeField] Selectable m_SelectOnLeft;
+        [SerializeField] Selectable m_SelectOnRight;
+
+        public Mode mode { get { return m_Mode; } set { m_Mode = value; } }
+        public Selectable selectOnUp { get { return m_SelectOnUp; } set { m_SelectOnUp = value; } }
+        public Selectable selectOnDown { get { return m_SelectOnDown; } set { m_SelectOnDown = value; } }
+        public Selectable selectOnLeft { get { return m_SelectOnLeft; } set { m_SelectOnLeft = value; } }
+        public Selectable selectOnRight { get { return m_SelectOnRight; } set { m_SelectOnRight = value; } }
+
+        /// <summary>Explicit: the game's menus wire their neighbours by hand.</summary>
+        public static Navigation defaultNavigation
+        {
+            get
+            {
+                var nav = new Navigation();
+                nav.m_Mode = Mode.Explicit;
+                return nav;
+            }
+        }
+    }
+
+    public class Selectable : UIBehaviour, IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        public enum SelectionState
+        {
+            Normal,
+            Highlighted,
+            Selected,
+            Disabled
+        }
+
+        [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] bool m_Interactable = true;
+        [NonSerialized] bool isPointerInside;
+        [NonSerialized] bool hasSelection;
+
+        public Navigation navigation
+        {
+            get { return m_Navigation; }
+            set { m_Navigation = value; }
+        }
+
+        /// <summary>Turning it off while this object is selected clears the selection.</summary>
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set
+            {
+                if (m_Interactable == value) return;
+                m_Interactable = value;
+                if (!value && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
+                    EventSystem.current.SetSelectedGameObject(null);
+            }
+        }
+
+        /// <summary>
+        /// The interactable flag, and no enabled CanvasGroup on this object or above it (up to one
+        /// that ignores parent groups) has interaction turned off.
+        /// </summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                bool stop = false;
+                foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
+                {
+                    if (!group.enabled) continue;
+                    if (!group.interactable) return false;
+                    if (group.ignoreParentGroups) stop = true;
+                }
+                if (stop) break;
+            }
+            return true;
+        }
+
+        /// <summary>What the selectable would show: disabled, selected, hovered or normal.</summary>
+        public SelectionState currentSelectionState
+        {
+            get
+            {
+                if (!IsInteractable()) return SelectionState.Disabled;
+                if (hasSelection) return SelectionState.Selected;
+                if (isPointerInside) return SelectionState.Highlighted;
+                return SelectionState.Normal;
+            }
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData)
+        {
+            isPointerInside = true;
+        }
+
+        public virtual void OnPointerExit(PointerEventData eventData)
+        {
+            isPointerInside = false;
+        }
+
+        public virtual void OnSelect(BaseEventData eventData)
+        {
+            hasSelection = true;
+        }
+
+        public virtual void OnDeselect(BaseEventData eventData)
+        {
+            hasSelection = false;
+        }
+
+        protected virtual void OnDisable()
+        {
+            isPointerInside = false;
+            hasSelection = false;
+        }
+
+        public virtual Selectable FindSelectableOnUp() { return FindNeighbour(MoveDirection.Up); }
+        public virtual Selectable FindSelectableOnDown() { return FindNeighbour(MoveDirection.Down); }
+        public virtual Selectable FindSelectableOnLeft() { return FindNeighbour(MoveDirection.Left); }
+        public virtual Selectable FindSelectableOnRight() { return FindNeighbour(MoveDirection.Right); }
+
+        /// <summary>Moves the selection to the neighbour in that direction if it is active and interactable.</summary>
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            Selectable next = null;
+            switch (eventData.moveDir)
+            {
+                case MoveDirection.Up: next = FindSelectableOnUp(); break;
+                case MoveDirection.Down: next = FindSelectableOnDown(); break;
+                case MoveDirection.Left: next = FindSelectableOnLeft(); break;
+                case MoveDirection.Right: next = FindSelectableOnRight(); break;
+            }
+            if (next != null && next.IsActive() && next.IsInteractable())
+                eventData.selectedObject = next.gameObject;
+        }
+
+        /// <summary>
+        /// Explicit mode reads the navigation fields. Automatic (or Horizontal/Vertical on their
+        /// axis) picks the nearest active, interactable Selectable in that direction, by the centres
+        /// of their rects.
+        /// </summary>
+        Selectable FindNeighbour(MoveDirection dir)
+        {
+            Navigation.Mode mode = m_Navigation.mode;
+            if (mode == Navigation.Mode.Explicit)
+            {
+                switch (dir)
+                {
+                    case MoveDirection.Up: return m_Navigation.selectOnUp;
+                    case MoveDirection.Down: return m_Navigation.selectOnDown;
+                    case MoveDirection.Left: return m_Navigation.selectOnLeft;
+                    default: return m_Navigation.selectOnRight;
+                }
+            }
+            bool vertical = dir == MoveDirection.Up || dir == MoveDirection.Down;
+            if (mode == Navigation.Mode.None) return null;
+            if (mode == Navigation.Mode.Horizontal && vertical) return null;
+            if (mode == Navigation.Mode.Vertical && !vertical) return null;
+
+            float dx = dir == MoveDirection.Left ? -1 : dir == MoveDirection.Right ? 1 : 0;
+            float dy = dir == MoveDirection.Down ? -1 : dir == MoveDirection.Up ? 1 : 0;
+            Vector2 from = Centre(this);
+            Selectable best = null;
+            float bestScore = 0f;
+            foreach (Selectable other in Engine.FindAll<Selectable>().ToList())
+            {
+                if (other == this || !other.IsActive() || !other.IsInteractable()) continue;
+                if (other.m_Navigation.mode == Navigation.Mode.None) continue;
+                Vector2 to = Centre(other);
+                float vx = to.x - from.x, vy = to.y - from.y;
+                float along = vx * dx + vy * dy;
+                if (along <= 0) continue;
+                float score = along / (vx * vx + vy * vy);
+                if (score > bestScore)
+                {
+                    bestScore = score;
+                    best = other;
+                }
+            }
+            return best;
+        }
+
+        static Vector2 Centre(Selectable s)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)s.transform).GetWorldCorners(corners);
+            return new Vector2((corners[0].x + corners[2].x) / 2, (corners[0].y + corners[2].y) / 2);
+        }
+    }
+}

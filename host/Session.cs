@@ -56,6 +56,20 @@ public class Session
         for (int i = 0; i < frames && !Ended; i++) Step();
     }
 
+    /// <summary>Runs frames until a line containing the text is printed (two minutes at most).</summary>
+    public void WaitFor(string text)
+    {
+        bool seen = false;
+        Action<string> output = Engine.Output;
+        Engine.Output = line => { output(line); seen |= line.Contains(text); };
+        try
+        {
+            for (int i = 0; i < 120 / Engine.FrameStep && !seen && !Ended; i++) Step();
+        }
+        finally { Engine.Output = output; }
+        if (!seen) Engine.Log("[host] still waiting for '" + text + "'");
+    }
+
     /// <summary>Prints the screens that opened and the bubble, when they change.</summary>
     void Watch()
     {
@@ -93,6 +107,7 @@ public class Session
             {
                 case "quit": Application.Quit(); Ended = true; return;
                 case "wait": Wait(Number(words[1])); return;
+                case "waitfor": WaitFor(rest); return;
                 case "hold": Hold(Keys(words[1]).First(), Number(words[2])); return;
                 case "press": Input.SetPointer(new Vector3(Number(words[1]), Number(words[2])), true); Step(); return;
                 case "move": Input.SetPointer(new Vector3(Number(words[1]), Number(words[2])), true); Step(); return;

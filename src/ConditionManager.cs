@@ -114,6 +114,7 @@ public static class ConditionManager
                 return EvaluateValueSubtree(subTree, currentSequence, targetSequence, transition, candidateUpload);
             case "isSpeaking":
             case "variable":
+            case "currentSequenceHasTag":
                 return EvaluateValueSubtree(subTree, currentSequence, targetSequence, transition, candidateUpload);
             case "auto":
                 return true;

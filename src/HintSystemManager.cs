@@ -54,8 +54,8 @@ public class HintSystemManager : MonoBehaviour
             // Looks for the highest run of three consecutive priorities. Example: priorities
             // 1,2,3,5,6,7 give the group 5,6,7; priorities 1,2,4 give no group.
             triggeredHints.Sort(delegate(HintTrigger t1, HintTrigger  t2) { return t1.priority.CompareTo(t2.priority);});
-            // Starting at 0 means a run counts only from priority 1 upward or from a gap; a list
-            // beginning at priority 1 scores its first entry as one step.
+            // Starting at 0 means a list beginning at priority 1 scores its first entry as one step;
+            // an entry after a gap starts a new run of one.
             int lastPriority = 0;
             int lastStreakEnd = -1; // will be highest index of streak end
             int streakLength = 0;  // current streak length
@@ -68,7 +68,7 @@ public class HintSystemManager : MonoBehaviour
                         lastStreakEnd = i;
                     }
                 }else{
-                    streakLength  = 0;
+                    streakLength  = 1;
                 }
                 lastPriority = triggeredHints[i].priority;
             }

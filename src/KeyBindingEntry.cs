@@ -11,10 +11,11 @@ public class KeyBindingEntry : MonoBehaviour
     public Pole direction;
 
     /// <summary>
-    /// Only bindingText is written here; labelText keeps whatever is already set on the row.
+    /// Writes the action label and its bindings on the row.
     /// </summary>
     public void Init(string label, string binding)
     {
+        labelText.text = label;
         bindingText.text = binding;
     }
 }

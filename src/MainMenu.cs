@@ -199,7 +199,7 @@ public class MainMenu : SerializedMonoBehaviour
     // Helpers
     private GameObject AddChapterSelectButton(string sceneName, string chapterIdentifier, GameObject prevButton, bool enableScroll)
     {
-        GameObject buttonObject = chapterSelectButtonsPool.Spawn();
+        GameObject buttonObject = chapterSelectButtonsPool.Spawn(true);
         ChapterSelectButton b = buttonObject.GetComponent<ChapterSelectButton>();
         // The dictionary indexer throws if no sprite is assigned for the identifier.
         Sprite sprite = chapterSelectSprites[chapterIdentifier];

@@ -104,7 +104,7 @@ public class PAX_Chapter2Config : ChapterConfig
 
 			ActionManager.Instance.preventPause = false;
 
-			ActionManager.Instance.DisableAction(ActionManager.ActionType.All, true);
+			ActionManager.Instance.DisableAction(ActionManager.ActionType.All, false);
 		});
 
 		PostInit();
@@ -112,13 +112,15 @@ public class PAX_Chapter2Config : ChapterConfig
 
 	public override void Cleanup()
 	{
-		ActionManager.Instance.RecordHandler.RemoveListener (RecordManager.Instance.RecordHandler);
+		ActionManager.Instance.RecordHandler.RemoveListener (PAX_Chapter2RecordHandler);
 		ActionManager.Instance.ListenHandler.RemoveListener (RecordManager.Instance.ListenHandler);
-		ActionManager.Instance.UploadHandler.RemoveListener (UploadManager.Instance.UploadHandler);
+		ActionManager.Instance.UploadHandler.RemoveListener (PAX_Chapter2UploadHandler);
 		ActionManager.Instance.ForwardHandler.RemoveListener (TimeLoopManager.Instance.Forward);
+		RecordManager.Instance.OnRecordingDone.RemoveListener(PAX_Chapter2RecordingDone);
+		UploadManager.Instance.OnUploadingDone.RemoveListener(PAX_Chapter2UploadingDone);
 
-		ActionManager.Instance.TuneLeftHandler.RemoveListener(TunerManager.Instance.TuneLeft);
-		ActionManager.Instance.TuneRightHandler.RemoveListener(TunerManager.Instance.TuneRight);
+		ActionManager.Instance.TuneLeftHandler.RemoveListener(PAX_Chapter2TuneLeft);
+		ActionManager.Instance.TuneRightHandler.RemoveListener(PAX_Chapter2TuneRight);
 		ActionManager.Instance.PauseHandler.RemoveListener(TimeLoopManager.Instance.PauseGame);
 		ActionManager.Instance.ResumeHandler.RemoveListener(TimeLoopManager.Instance.ResumeGame);
 
@@ -262,8 +264,7 @@ public class PAX_Chapter2Config : ChapterConfig
 			learningUpload = true;
 			TimeLoopManager.Instance.running = true;
 
-			// During the tutorial step this tunes left even though the right control was used.
-			TunerManager.Instance.TuneLeft();
+			TunerManager.Instance.TuneRight();
 
 			if (currentCoroutine != null)
 			{

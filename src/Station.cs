@@ -36,8 +36,8 @@ public class Station : MonoBehaviour {
   public SequenceChangeEvent OnExit = new SequenceChangeEvent();
 
   /// <summary>
-  /// Station time at which the current bed was at position 0, so the bed position is playedOffset -
-  /// lastBedStart. For example, StartBed at playedOffset 30 with offset 5 gives 25.
+  /// Station time at which the current bed was at position 0, so the bed position is the station
+  /// time (playedOffset + currentSequencePlayedOffset) - lastBedStart. For example, StartBed at playedOffset 30 with offset 5 gives 25.
   /// </summary>
   public float lastBedStart;
 
@@ -115,7 +115,7 @@ public class Station : MonoBehaviour {
 
   public void SetHearable(bool v) {
     // Passes the bed position and the position within the current sequence.
-    audioGroup.SetHearable(v, playedOffset - lastBedStart, currentSequencePlayedOffset);
+    audioGroup.SetHearable(v, playedOffset + currentSequencePlayedOffset - lastBedStart, currentSequencePlayedOffset);
   }
 
   public void StartBed(string bedName, float offset=0) {
@@ -146,7 +146,7 @@ public class Station : MonoBehaviour {
     // Resume only restores playing if it was on before pausing; it never forces it on.
     playing = playing || unpauseOnResume;
     unpauseOnResume = false;
-    audioGroup.Resume(playedOffset + currentSequencePlayedOffset, currentSequencePlayedOffset);
+    audioGroup.Resume(playedOffset + currentSequencePlayedOffset - lastBedStart, currentSequencePlayedOffset);
   }
 
   public void JumpToSequence(Sequence sequence) {

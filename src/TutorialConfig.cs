@@ -79,7 +79,7 @@ public class TutorialConfig : ChapterConfig
 
 	public override void Cleanup()
 	{
-        ActionManager.Instance.ListenHandler.RemoveListener(RecordManager.Instance.ListenHandler);
+        ActionManager.Instance.ListenHandler.RemoveListener(TutorialListenHandler);
         ActionManager.Instance.ResumeHandler.RemoveListener(TimeLoopManager.Instance.ResumeGame);
         ActionManager.Instance.UploadHandler.RemoveListener (TutorialUploadHandler);
 

@@ -388,7 +388,7 @@ public static class MenuScene
         group.radios = LocalizationManager.supportedLanguages.Select(l =>
         {
             Button b = Button(l, group.transform, "language-" + l.ToLowerInvariant());
-            return new SelectionPopupGroup.Radio { name = l, button = b, label = b.GetComponentInChildren<TextMeshProUGUI>() };
+            return new SelectionPopupGroup.Radio { name = l, button = b, label = b.GetComponentInChildren<TextMeshProUGUI>(true) };
         }).ToArray();
         return group;
     }

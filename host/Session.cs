@@ -126,7 +126,7 @@ public class Session
         }
         catch (TargetInvocationException e)
         {
-            Engine.Log("[exception] " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            Engine.ReportException(e.InnerException);
             Step();
         }
     }
@@ -160,7 +160,7 @@ public class Session
 
     static GameObject Find(string name)
     {
-        var all = Engine.FindAll<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ToList();
+        var all = Engine.AllObjects().Where(g => g.name == name).ToList();
         return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("nothing named " + name);
     }
 

@@ -38,7 +38,10 @@ namespace UnityEngine
         static readonly List<string> pendingUnloads = new List<string>();
 
         public static void Log(string line) { Output(line); }
-        internal static void ReportException(Exception e) { Log("[exception] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim()); }
+        public static void ReportException(Exception e)
+        {
+            Log("[exception] " + e.GetType().Name + ": " + e.Message + " " + string.Join(" < ", (e.StackTrace ?? "").Split('\n').Take(3).Select(l => l.Trim())));
+        }
         internal static void RaiseAudioStarted(AudioSource source, AudioClip clip) { AudioStarted?.Invoke(source, clip); }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -47,7 +50,7 @@ namespace UnityEngine
             components.Add(c);
             if (c is MonoBehaviour mb) behaviours.Add(mb);
         }
-        internal static IEnumerable<GameObject> AllObjects() { return objects.Where(o => !o.destroyed).ToList(); }
+        public static IEnumerable<GameObject> AllObjects() { return objects.Where(o => !o.destroyed).ToList(); }
         internal static IEnumerable<Component> AllComponents() { return components.Where(c => !c.destroyed).ToList(); }
         public static IEnumerable<T> FindAll<T>() { return AllComponents().OfType<T>(); }
 

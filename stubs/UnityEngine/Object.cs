@@ -98,12 +98,19 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        /// <summary>Objects count as active when they and their parents up to this one are.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
-            foreach (GameObject go in transform.SelfAndDescendants())
-                if (includeInactive || go.activeInHierarchy) result.AddRange(go.GetComponents<T>());
+            Collect(this, includeInactive, result);
             return result.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> result)
+        {
+            if (!includeInactive && !go.activeSelf) return;
+            result.AddRange(go.GetComponents<T>());
+            foreach (Transform child in go.transform.children.ToList()) Collect(child.gameObject, includeInactive, result);
         }
         public T GetComponentInParent<T>()
         {

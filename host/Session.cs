@@ -20,6 +20,8 @@ public class Session
     public bool Ended { get; private set; }
 
     readonly HashSet<GameObject> openScreens = new HashSet<GameObject>();
+    /// <summary>Screens that opened this frame, printed with their texts the next frame.</summary>
+    readonly List<(string name, GameObject view)> opening = new List<(string, GameObject)>();
     string lastBubble = string.Empty;
 
     public Session(bool demo = false, GameData data = null)
@@ -73,10 +75,16 @@ public class Session
     /// <summary>Prints the screens that opened and the bubble, when they change.</summary>
     void Watch()
     {
+        foreach (var (name, view) in opening.Where(s => s.view))
+        {
+            string texts = string.Join(" | ", view.GetComponentsInChildren<TMP_Text>().Select(t => Plain(t.text)).Where(t => t != string.Empty));
+            Engine.Log("[screen] " + name + (texts == string.Empty ? string.Empty : ": " + texts));
+        }
+        opening.Clear();
         foreach (var (name, view) in MenuScene.Screens)
         {
             bool open = view && view.activeInHierarchy;
-            if (open && openScreens.Add(view)) Engine.Log("[screen] " + name);
+            if (open && openScreens.Add(view)) opening.Add((name, view));
             if (!open) openScreens.Remove(view);
         }
         string bubble = string.Empty;
@@ -91,7 +99,7 @@ public class Session
         lastBubble = bubble;
     }
 
-    static string Plain(string rich) { return Regex.Replace(rich ?? string.Empty, "<[^>]*>", string.Empty); }
+    static string Plain(string rich) { return Regex.Replace(rich ?? string.Empty, "<[^>]*>", string.Empty).Replace('\n', ' '); }
 
     // ---- typed input -------------------------------------------------------------------------
 

@@ -38,6 +38,26 @@ public static class MenuScene
 
     static void Initial(GameObject view, Component target) { view.GetComponent<UIGroupRoot>().initialTarget = target.gameObject; }
 
+    /// <summary>
+    /// Lays each screen's controls out top to bottom with automatic navigation, as a layout group
+    /// would; the pause menu links its buttons itself.
+    /// </summary>
+    static void LayOutScreens()
+    {
+        foreach (var (name, view) in Screens.Where(s => s.name != "pause"))
+        {
+            int row = 0;
+            foreach (Selectable c in view.GetComponentsInChildren<Selectable>(true).Where(c => c.transform.parent == view.transform
+                || (c.transform.parent.parent == view.transform && c.transform.parent.GetComponent<UIGroupRoot>() == null)))
+            {
+                c.transform.localPosition = new Vector3(0, -100 * row++);
+                Navigation navigation = c.navigation;
+                navigation.mode = Navigation.Mode.Automatic;
+                c.navigation = navigation;
+            }
+        }
+    }
+
     public static void Build(GameData data, bool demo)
     {
         Screens.Clear();
@@ -138,6 +158,7 @@ public static class MenuScene
         menu.endingScreenInfo = Text("EndingScreenInfo", endingCanvas.transform);
         menu.radialMenuMapper = radial;
 
+        LayOutScreens();
         if (demo)
         {
             var restart = Add<RestartManager>("RestartManager");

@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The settings menu's choices, each seen in play and kept across a restart.</summary>
+public class SettingsTests
+{
+    [Fact]
+    public void TextLanguageAndCaptionsChangeWhatIsShownAndAreKept()
+    {
+        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto language", "wait 1",
+            "SettingsMenu.OpenLanguageText", "wait 1", "click Fr", "wait 1", "UICancel", "MenuStateMachine.Goto audio", "wait 1",
+            "click ClosedCaptions", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1");
+        play.AssertPrinted("[screen] main: Nouvelle partie | Paramètres");
+        Assert.True(LocalizationManager.Instance.closedCaptions);
+        play.Type("ChapterManager.StartTutorial", "waitfor crackles").AssertPrinted("[bubble] Tutoriel 93 | Guide: [static] The radio crackles to life.");
+        play.Type("quit");
+
+        new Play(savePath: play.SavePath).Type("wait 5").AssertPrinted("[screen] main: Nouvelle partie");
+        Assert.Equal("Fr", LocalizationManager.Instance.CurrentTextLocale);
+        Assert.True(LocalizationManager.Instance.closedCaptions);
+    }
+
+    [Fact]
+    public void ControlSchemeSwitchesTheLayoutAndRemapsChangeTheKey()
+    {
+        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto controls", "wait 1",
+            "click Buttons", "wait 1");
+        Assert.True(GameObject.Find("ButtonsLayout") != null || DisplayManager.Instance.landscapeLayouts[1].gameObject.activeSelf);
+        Assert.Equal(ActionManager.ControlScheme.Buttons, ActionManager.Instance.currentControlScheme);
+        play.Type("click Physical", "wait 1", "MenuStateMachine.Goto controlsRemap", "wait 1", "click RemapRecord", "wait 1", "K", "wait 1");
+        play.AssertPrinted("[screen] remap: Press a key for Record");
+        play.Type("UICancel", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1", "ChapterManager.StartTutorial", "wait 3", "R", "wait 1");
+        Assert.False(play.Printed("[sfx] recordStart"));
+        play.Type("K", "wait 1").AssertPrinted("[sfx] recordStart");
+
+        new Play(savePath: play.SavePath).Type("wait 5");
+        Assert.Equal(new[] { KeyCode.K }, Rewired.ReInput.mapping.KeysFor("Record").ToArray());
+        Assert.Equal(ActionManager.ControlScheme.Physical, ActionManager.Instance.currentControlScheme);
+    }
+
+    [Fact]
+    public void VolumesSetTheMixerInDecibelsAndAreKept()
+    {
+        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto audio", "wait 1",
+            "SettingsMenu.ChangeVolume StationsVolume 0.5", "SettingsMenu.ChangeVolume SFXVolume 0");
+        var mixer = Object.FindObjectOfType<AudioMixerSettingsManager>().mainMixer;
+        mixer.GetFloat("StationsVolume", out float stations);
+        mixer.GetFloat("SFXVolume", out float sfx);
+        Assert.Equal(-6.02f, stations, 2);
+        Assert.True(float.IsNegativeInfinity(sfx));
+        play.AssertPrinted("[preview] stationsPreviewEn", "[preview] sfxPreview");
+        play.Type("quit");
+
+        new Play(savePath: play.SavePath).Type("wait 1");
+        Object.FindObjectOfType<AudioMixerSettingsManager>().mainMixer.GetFloat("StationsVolume", out stations);
+        Assert.Equal(-6.02f, stations, 2);
+    }
+}

@@ -144,7 +144,7 @@ public static class MenuScene
         radial.westPreTriggerSfx = "gestureTune";
 
         // ---- menus ----
-        GameObject menuCanvas = demo ? BuildDemoMenu(debugMode) : BuildMainMenu(chapterManager, debugMode);
+        GameObject menuCanvas = demo ? BuildDemoMenu(chapterManager, debugMode) : BuildMainMenu(chapterManager, debugMode);
         GameObject pauseCanvas = BuildPauseMenu();
         GameObject settingsCanvas = BuildSettingsMenu(data);
         GameObject endingCanvas = Object("EndingScreenCanvas", null, false);
@@ -262,13 +262,15 @@ public static class MenuScene
         return prefab;
     }
 
-    static GameObject BuildDemoMenu(DebugModeManager debugMode)
+    static GameObject BuildDemoMenu(ChapterManager chapterManager, DebugModeManager debugMode)
     {
         GameObject canvas = Object("DemoMenuCanvas");
         var msm = canvas.AddComponent<MenuStateMachine.MenuStateMachine>();
         var menu = canvas.AddComponent<PAX_DemoMenu>();
         Transform t = canvas.transform;
         debugMode.mainMenuMSM = msm;
+        // ChapterManager.Start hides this button (the demo has no custom chapter); it must exist.
+        chapterManager.startCustomButton = Button("StartCustomButton", t, "menu-custom-chapter", () => chapterManager.StartCustomChapter()).gameObject;
         menu.introView = View("intro", t);
         Label("Text", menu.introView.transform, "demo-intro-text");
         Initial(menu.introView, Button("IntroContinue", menu.introView.transform, "menu-continue", () => msm.Goto("disclaimer")));

@@ -69,10 +69,21 @@ namespace DG.Tweening
             get { return !ReferenceEquals(target, null) && !target; }
         }
 
+        /// <summary>
+        /// Reads the start value. A tween whose target is missing (null) fails here and is killed,
+        /// as in DOTween's safe mode, instead of throwing into the caller.
+        /// </summary>
         internal void Start()
         {
             started = true;
-            Begin();
+            try
+            {
+                Begin();
+            }
+            catch (NullReferenceException)
+            {
+                killed = true;
+            }
         }
 
         /// <summary>
@@ -84,6 +95,7 @@ namespace DG.Tweening
             if (TargetLost) killed = true;
             if (killed) return 0f;
             if (!started) Start();
+            if (killed) return 0f;
             return Advance(dt);
         }
 

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using A = ActionManager.ActionType;
+
+/// <summary>The demo start: menu, guided chapter, ending view and e-mails, kiosk restarts.</summary>
+public class DemoTests
+{
+    static readonly string[] ToChapter = { "wait 1", "click IntroContinue", "click StartDemoButton", "waitfor Press Record" };
+    static string Hint() => Engine.FindAll<PAX_Chapter2Config>().First().tutorialAnimator.currentState;
+    static bool On(A a) => ActionManager.Instance.ActionEnabled(a);
+    static int Intros(Play p) => p.Lines.Count(l => l.StartsWith("[screen] intro"));
+
+    [Fact]
+    public void GuidedDemoToEndingEmailAndRestart()
+    {
+        var play = new Play(demo: true).Type(ToChapter);
+        Assert.True(On(A.Record) && !On(A.Tuner) && !On(A.Upload) && !TimeLoopManager.Instance.running);
+        play.Type("wait 6");
+        Assert.Equal("RecordAction", Hint());
+        play.Type("Record", "waitfor tune left", "wait 2");
+        Assert.True(On(A.Tuner));
+        Assert.Equal("TunerAction", Hint());
+        play.Type("TuneLeft", "waitfor Press Upload now", "wait 6");
+        Assert.Equal("UploadAction", Hint());
+        play.Type("Upload", "waitfor uploadComplete");
+        Assert.True(On(A.Forward) && On(A.Record) && On(A.Tuner) && On(A.Listen));
+        play.Type("waitfor [screen] ending", "type someone@example.com", "click SubmitEmailButton",
+            "type", "click SubmitEmailButton", "type other@example.com"); // empty: ignored
+        foreach (string flag in new[] { "college", "pirate", "talk" })
+            Assert.True(VariableManager.Instance.Eval(flag + "MessageAlreadyTriggered", "true"), flag);
+        play.Type("click RestartButton", "wait 1");
+        play.AssertPrinted("[screen] disclaimer", "[record] 5_48230152", "Talk Radio 100.1 FM | Pirate: This is worth keeping",
+            "Audiomatic: Demo complete", "[screen] ending: Thanks for playing");
+        string file = Path.Combine(play.SavePath, "emails_" + DateTime.Now.ToString("MM-dd-yyyy") + ".txt");
+        Assert.Equal(new[] { "someone@example.com", "other@example.com" }, File.ReadAllLines(file));
+        Assert.Equal(2, Intros(play));
+        Assert.DoesNotContain(play.Lines, l => l.StartsWith("[exception]"));
+    }
+
+    [Fact]
+    public void F1OrIdlingRestartsTheKiosk()
+    {
+        var play = new Play(demo: true).Type(ToChapter);
+        Assert.True(SaveManager.Instance.HasProgress());
+        play.Type("F1", "wait 1");
+        Assert.False(SaveManager.Instance.HasProgress());
+        Assert.Equal(2, Intros(play));
+        play.Type(ToChapter);
+        Assert.Equal(90f, Engine.FindAll<RestartManager>().First().autoRestartSeconds);
+        play.Type("Listen", "wait 85"); // a key press resets the idle count
+        Assert.Equal(2, Intros(play));
+        play.Type("wait 6");
+        Assert.Equal(3, Intros(play));
+        Assert.False(SaveManager.Instance.HasProgress());
+        Assert.DoesNotContain(play.Lines, l => l.StartsWith("[exception]"));
+    }
+}

@@ -29,6 +29,8 @@ public class DemoTests
         Assert.True(On(A.Forward) && On(A.Record) && On(A.Tuner) && On(A.Listen));
         play.Type("waitfor [screen] ending", "type someone@example.com", "click SubmitEmailButton",
             "type", "click SubmitEmailButton", "type other@example.com"); // empty: ignored
+        Assert.Equal(0, ActionManager.Instance.RecordHandler.GetListenerCount() + ActionManager.Instance.TuneRightHandler.GetListenerCount()
+            + RecordManager.Instance.OnRecordingDone.GetListenerCount() + UploadManager.Instance.OnUploadingDone.GetListenerCount());
         foreach (string flag in new[] { "college", "pirate", "talk" })
             Assert.True(VariableManager.Instance.Eval(flag + "MessageAlreadyTriggered", "true"), flag);
         play.Type("click RestartButton", "wait 1");
@@ -45,6 +47,8 @@ public class DemoTests
     {
         var play = new Play(demo: true).Type(ToChapter);
         Assert.True(SaveManager.Instance.HasProgress());
+        play.Type("wait 6", "Record", "waitfor tune left", "wait 2", "TuneRight", "wait 1");
+        Assert.Equal(110.1f, TunerManager.Instance.currentStation.frequency);
         play.Type("F1", "wait 1");
         Assert.False(SaveManager.Instance.HasProgress());
         Assert.Equal(2, Intros(play));

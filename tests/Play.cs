@@ -34,9 +34,10 @@ public class Play
 
     public bool Printed(string text) { return Lines.Any(l => l.Contains(text)); }
 
-    public void AssertPrinted(params string[] texts)
+    public Play AssertPrinted(params string[] texts)
     {
         foreach (string text in texts) Assert.True(Printed(text), "missing '" + text + "' in:\n" + string.Join("\n", Lines.TakeLast(60)));
+        return this;
     }
 
     /// <summary>The start's typed lines from the audio logo to the tutorial.</summary>

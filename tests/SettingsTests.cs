@@ -13,12 +13,16 @@ public class SettingsTests
             "click ClosedCaptions", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1");
         play.AssertPrinted("[screen] main: Nouvelle partie | Paramètres");
         Assert.True(LocalizationManager.Instance.closedCaptions);
-        play.Type("ChapterManager.StartTutorial", "waitfor crackles").AssertPrinted("[bubble] Tutoriel 93 | Guide: [static] The radio crackles to life.");
+        play.Type("ChapterManager.StartTutorial", "waitfor s'allume").AssertPrinted("[bubble] Tutoriel 93 | Guide: [grésillements] La radio s'allume.");
+        Assert.True(SequenceManager.Instance.LanguageMismatch);
         play.Type("quit");
 
-        new Play(savePath: play.SavePath).Type("wait 5").AssertPrinted("[screen] main: Nouvelle partie");
+        var restarted = new Play(savePath: play.SavePath).Type("wait 5").AssertPrinted("[screen] main: Nouvelle partie");
         Assert.Equal("Fr", LocalizationManager.Instance.CurrentTextLocale);
         Assert.True(LocalizationManager.Instance.closedCaptions);
+        restarted.Type("SettingsMenu.SelectAudioLocale Fr", "ChapterManager.StartTutorial", "wait 1");
+        Assert.False(SequenceManager.Instance.LanguageMismatch);
+        Assert.Equal("[grésillements] La radio s'allume.", SequenceManager.Instance.Get("42379000").content);
     }
 
     [Fact]

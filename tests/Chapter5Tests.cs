@@ -15,6 +15,7 @@ public class Chapter5Tests
         play.AssertPrinted("Achievement " + achievement + " was unlocked!", "Achievement chapter5completed was unlocked!",
             "[sfx] ending" + char.ToUpper(ending[0]) + ending.Substring(1) + "Start", "[screen] credits");
         Assert.True(SaveManager.Instance.HasReachedEnding(ending));
+        Assert.Null(SFXManager.Instance.GetCurrentSource("ending" + char.ToUpper(ending[0]) + ending.Substring(1) + "Loop"));
         Assert.True(UnityEngine.Engine.FindAll<MainMenu>().First().creditsButton.activeSelf);
         Assert.DoesNotContain(play.Lines, l => l.StartsWith("[exception]"));
         return play;

@@ -60,7 +60,7 @@ public abstract class ES3ObjectType : ES3Type
     }
 }
 
-/// <summary>An array written as a JSON array through its element type.</summary>
+/// <summary>An array or a List&lt;T&gt; written as a JSON array through its element type.</summary>
 public class ES3ArrayType : ES3Type
 {
     public ES3Type elementType;
@@ -77,7 +77,7 @@ public class ES3ArrayType : ES3Type
             return JValue.CreateNull();
         }
         var array = new JArray();
-        foreach (object item in (Array)value)
+        foreach (object item in (IEnumerable)value)
         {
             array.Add(elementType.Write(item));
         }
@@ -91,49 +91,11 @@ public class ES3ArrayType : ES3Type
             return null;
         }
         var items = (JArray)token;
-        Array array = Array.CreateInstance(type.GetElementType(), items.Count);
+        IList list = type.IsArray ? Array.CreateInstance(type.GetElementType(), items.Count) : (IList)Activator.CreateInstance(type);
         for (int i = 0; i < items.Count; i++)
         {
-            array.SetValue(elementType.Read<object>(items[i]), i);
-        }
-        return array;
-    }
-}
-
-/// <summary>A List&lt;T&gt; written as a JSON array through its element type.</summary>
-public class ES3ListType : ES3Type
-{
-    public ES3Type elementType;
-
-    public ES3ListType(Type listType, ES3Type elementType) : base(listType)
-    {
-        this.elementType = elementType;
-    }
-
-    internal override JToken Write(object value)
-    {
-        if (value == null)
-        {
-            return JValue.CreateNull();
-        }
-        var array = new JArray();
-        foreach (object item in (IList)value)
-        {
-            array.Add(elementType.Write(item));
-        }
-        return array;
-    }
-
-    internal override object Read<T>(JToken token)
-    {
-        if (IsNull(token))
-        {
-            return null;
-        }
-        var list = (IList)Activator.CreateInstance(type);
-        foreach (JToken item in (JArray)token)
-        {
-            list.Add(elementType.Read<object>(item));
+            object item = elementType.Read<object>(items[i]);
+            if (type.IsArray) list[i] = item; else list.Add(item);
         }
         return list;
     }
@@ -395,7 +357,7 @@ static class ES3TypeMgr
         }
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
-            return new ES3ListType(type, Get(type.GetGenericArguments()[0]));
+            return new ES3ArrayType(type, Get(type.GetGenericArguments()[0]));
         }
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
         {

@@ -15,7 +15,8 @@ public class InputTests
         Assert.True(UAP_AccessibilityManager.IsEnabled());
         play.AssertPrinted("[speech] New game");
         play.Type("DownArrow", "wait 1", "MenuManager.ShowSettings", "MenuStateMachine.Goto audio", "wait 1").AssertPrinted("[speech] Settings", "[speech] Closed captions, Not Checked");
-        play.Type("select Text", "UICancel", "UICancel", "wait 1", "ChapterManager.StartTutorial", "wait 3").Type(MagicTap).Type("wait 1");
+        play.Type("select Text", "UICancel", "UICancel", "wait 1", "ChapterManager.StartChapter Chapter2Scene", "wait 6").Type(MagicTap).Type("wait 1");
+        play.AssertPrinted("[speech] Chapter 2: Messages between stations.");
         Assert.True(TimeLoopManager.Instance.paused);
         play.Type(MagicTap).Type("wait 1");
         Assert.False(TimeLoopManager.Instance.paused);

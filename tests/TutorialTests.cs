@@ -34,6 +34,8 @@ public class TutorialTests
         var play = new Play().Type(Play.NewGame).Type("wait 4", "TuneRight", "waitfor skip the tutorial", "Forward", "wait 1");
         play.AssertPrinted("Achievement tutorialcompleted was unlocked!");
         Assert.Equal("Chapter1Scene", ChapterManager.Instance.currentChapter);
+        // The tutorial's own listen handler went with it; only the recorder's is left.
+        Assert.Equal(1, ActionManager.Instance.ListenHandler.GetListenerCount());
         Assert.False(play.Printed("[record]"));
     }
 }

@@ -15,7 +15,10 @@ public class InputTests
         Assert.True(UAP_AccessibilityManager.IsEnabled());
         play.AssertPrinted("[speech] New game");
         play.Type("DownArrow", "wait 1", "MenuManager.ShowSettings", "MenuStateMachine.Goto audio", "wait 1").AssertPrinted("[speech] Settings", "[speech] Closed captions, Not Checked");
-        play.Type("select Text", "UICancel", "UICancel", "wait 1", "ChapterManager.StartChapter Chapter2Scene", "wait 6").Type(MagicTap).Type("wait 1");
+        play.Type("UICancel", "UICancel", "wait 1", "MainMenu.NewGame", "wait 1");
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find("screenreaderwarning").transform.Find("Text").gameObject);
+        play.Type("wait 1").AssertPrinted("[speech] OK", "[speech] With the screen reader on, some controls are single presses only.");
+        play.Type("ChapterManager.StartChapter Chapter2Scene", "wait 6").Type(MagicTap).Type("wait 1");
         play.AssertPrinted("[speech] Chapter 2: Messages between stations.");
         Assert.True(TimeLoopManager.Instance.paused);
         play.Type(MagicTap).Type("wait 1");

@@ -91,15 +91,4 @@ public static class SceneKit
         }
         return component;
     }
-
-    /// <summary>Sets a field (public or not) by name, as a scene's serialized value would.</summary>
-    public static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
 }

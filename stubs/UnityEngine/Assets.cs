@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { }
     public class Sprite : Object { }
-    public class Font : Object { }
 
     public class TextAsset : Object
     {

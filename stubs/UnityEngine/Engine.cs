@@ -68,8 +68,6 @@ namespace UnityEngine
         /// <summary>Registers a scene builder; the build index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
         public static string SceneName(int buildIndex) { return scenes[buildIndex].name; }
-        public static IReadOnlyList<string> LoadedScenes { get { return loadedScenes; } }
-        internal static bool SceneExists(string name) { return scenes.Any(s => s.name == name); }
         internal static void RequestLoad(string name, bool additive) { pendingLoads.Add((name, additive)); }
         internal static void RequestUnload(string name) { pendingUnloads.Add(name); }
 
@@ -186,13 +184,6 @@ namespace UnityEngine
                     LoadSceneNow(load.name, load.additive);
                 }
             }
-        }
-
-        /// <summary>Runs frames for the given seconds of game time.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / FrameStep);
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
         /// <summary>Destroys every object and forgets the scenes, so a new game starts clean.</summary>

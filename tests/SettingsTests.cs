@@ -15,6 +15,7 @@ public class SettingsTests
         Assert.True(LocalizationManager.Instance.closedCaptions);
         play.Type("ChapterManager.StartTutorial", "waitfor s'allume").AssertPrinted("[bubble] Tutoriel 93 | Guide: [grésillements] La radio s'allume.");
         Assert.True(SequenceManager.Instance.LanguageMismatch);
+        Assert.Equal("French", UAP_AccessibilityManager.Language);
         play.Type("quit");
 
         var restarted = new Play(savePath: play.SavePath).Type("wait 5").AssertPrinted("[screen] main: Nouvelle partie");

@@ -6,11 +6,8 @@ using UnityEngine;
 
 public abstract class ES2Type
 {
-    public Type type;
-
     public ES2Type(Type type)
     {
-        this.type = type;
     }
 
     public abstract void Write(object obj, ES2Writer writer);

@@ -78,10 +78,7 @@ public static class ES3
 [System.AttributeUsage(System.AttributeTargets.Class)]
 public class ES3PropertiesAttribute : System.Attribute
 {
-    public readonly string[] members;
-
     public ES3PropertiesAttribute(string[] members)
     {
-        this.members = members;
     }
 }

@@ -38,11 +38,11 @@ namespace Rewired
             if (context == null || Time.frameCount <= startFrame) return;
             KeyCode key = ReInput.KeyboardKeys.FirstOrDefault(Input.GetKeyDown);
             if (key == KeyCode.None) return;
-            ActionElementMap added = context.controllerMap.Add(context.actionId, pole, key);
+            context.controllerMap.Add(context.actionId, pole, key);
             context = null;
             consumedKey = key;
             consumedFrame = Time.frameCount;
-            try { InputMappedEvent?.Invoke(new InputMappedEventData { actionElementMap = added }); }
+            try { InputMappedEvent?.Invoke(new InputMappedEventData()); }
             catch (Exception e) { Debug.LogException(e); }
         }
 
@@ -54,7 +54,6 @@ namespace Rewired
 
         public class InputMappedEventData
         {
-            public ActionElementMap actionElementMap;
         }
     }
 }

@@ -128,7 +128,6 @@ namespace Rewired
 
         public class RuleSet
         {
-            public string name;
             public string categoryName;
             public bool enable;
         }

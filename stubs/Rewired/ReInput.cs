@@ -161,7 +161,7 @@ namespace Rewired
             ReInput.RequirePlayer();
             ReInput.Config.RuleSetData data = ReInput.config.ruleSets.FirstOrDefault(r => r.name == name);
             if (data == null) return null;
-            return new ControllerMapEnabler.RuleSet { name = data.name, categoryName = data.category, enable = data.enable };
+            return new ControllerMapEnabler.RuleSet { categoryName = data.category, enable = data.enable };
         }
 
         /// <summary>

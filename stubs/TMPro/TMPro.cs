@@ -1,7 +1,6 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text/TextMeshProUGUI as UI graphics holding their text
 // and font style, the FontStyles flags, and TMP_InputField holding typed text.
 using System;
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -20,22 +19,10 @@ namespace TMPro
         Strikethrough = 64
     }
 
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
-        [SerializeField] protected string m_text = string.Empty;
-        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
-
-        public virtual string text
-        {
-            get { return m_text; }
-            set { m_text = value; }
-        }
-
-        public FontStyles fontStyle
-        {
-            get { return m_fontStyle; }
-            set { m_fontStyle = value; }
-        }
+        public string text { get; set; } = string.Empty;
+        public FontStyles fontStyle { get; set; }
     }
 
     public class TextMeshProUGUI : TMP_Text
@@ -49,14 +36,8 @@ namespace TMPro
         {
         }
 
-        [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        string m_Text = string.Empty;
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
 
         /// <summary>Null is stored as the empty string; a changed text raises onValueChanged.</summary>
         public string text
@@ -67,7 +48,7 @@ namespace TMPro
                 string newText = value ?? string.Empty;
                 if (m_Text == newText) return;
                 m_Text = newText;
-                m_OnValueChanged.Invoke(newText);
+                onValueChanged.Invoke(newText);
             }
         }
     }

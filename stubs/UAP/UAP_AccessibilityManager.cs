@@ -15,12 +15,10 @@ public static class UAP_AccessibilityManager
     static bool loaded;
     static bool enabled;
     static bool paused;
-    static string language = "English";
     static GameObject lastSelected;
     static int lastTouchCount;
     static float lastTwoFingerTap = -1f;
     static readonly List<Action> pauseToggledCallbacks = new List<Action>();
-    static readonly List<Action<bool>> modeChangeCallbacks = new List<Action<bool>>();
 
     static UAP_AccessibilityManager()
     {
@@ -71,14 +69,18 @@ public static class UAP_AccessibilityManager
         pauseToggledCallbacks.Add(callback);
     }
 
+    /// <summary>Only EnableAccessibility changes the mode here, and it calls no callbacks.</summary>
     public static void RegisterAccessibilityModeChangeCallback(Action<bool> callback)
     {
-        modeChangeCallbacks.Add(callback);
     }
+
+    /// <summary>Speech is printed as given, so the language changes nothing.</summary>
+    /// <summary>The language the reader speaks in, as the game last set it.</summary>
+    public static string Language { get; private set; } = "English";
 
     public static void SetLanguage(string languageName)
     {
-        language = languageName;
+        Language = languageName;
     }
 
     /// <summary>The plugin's own phrase for a key; no phrase tables are loaded here, so the key itself.</summary>
@@ -142,13 +144,11 @@ public static class UAP_AccessibilityManager
         loaded = false;
         enabled = false;
         paused = false;
-        language = "English";
         lastSelected = null;
         lastTouchCount = 0;
         lastTwoFingerTap = -1f;
         SpeakDisabledInteractables = true;
         pauseToggledCallbacks.Clear();
-        modeChangeCallbacks.Clear();
     }
 }
 

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's assets and their components as the game uses them: Texture, Sprite,
-// Material (property values kept), TextAsset (text), Animator (the state it was told to play),
-// SceneManagement and Social (a sign-in service: never signed in). Written for this project.
-using System.Collections.Generic;
-
+// Material, TextAsset (text), Animator (the state it was told to play), SceneManagement and
+// Social (a sign-in service: never signed in). Written for this project.
 namespace UnityEngine
 {
     public class Texture : Object { }
@@ -17,32 +15,21 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public void SetInt(string name, int value) { values[name] = value; }
-        public void SetVector(string name, Vector4 value) { values[name] = value; }
-        public void SetColor(string name, Color value) { values[name] = value; }
-        public void SetTexture(string name, Texture value) { values[name] = value; }
-        public object Get(string name) { return values.TryGetValue(name, out object v) ? v : null; }
-        protected internal override Object CloneAsset()
-        {
-            var copy = new Material();
-            foreach (var pair in values) copy.values[pair.Key] = pair.Value;
-            return copy;
-        }
+        public void SetFloat(string name, float value) { }
+        public void SetInt(string name, int value) { }
+        public void SetVector(string name, Vector4 value) { }
+        public void SetColor(string name, Color value) { }
+        public void SetTexture(string name, Texture value) { }
+        /// <summary>The copy is a new material, with an instance id of its own.</summary>
+        protected internal override Object CloneAsset() { return new Material(); }
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>The state last played and its normalized time.</summary>
+        /// <summary>The state last played.</summary>
         public string currentState { get; private set; }
-        public float normalizedTime { get; private set; }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            currentState = stateName;
-            this.normalizedTime = normalizedTime;
-        }
+        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
         public void Update(float deltaTime) { }
     }
 
@@ -54,20 +41,14 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface ILocalUser
-    {
-        bool authenticated { get; }
-    }
+    public interface ILocalUser { }
 }
 
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class SceneManager
     {

@@ -11,14 +11,11 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
 
         /// <summary>A blank clip: its length is lengthSamples / frequency seconds.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -34,20 +31,18 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public AudioMixerGroup outputAudioMixerGroup;
-        float position;
+        public float time { get; set; }
         bool playing, paused;
         double scheduledAt = -1;
         readonly List<float> oneShotsLeft = new List<float>();
 
-        public float time { get { return position; } set { position = value; } }
         public bool isPlaying { get { return playing && !paused; } }
 
         public void Play()
         {
             if (clip == null) return;
-            if (position >= clip.length) position = 0;
+            if (time >= clip.length) time = 0;
             playing = true;
             paused = false;
             scheduledAt = -1;
@@ -58,7 +53,7 @@ namespace UnityEngine
         public void PlayScheduled(double time)
         {
             if (clip == null) return;
-            if (time <= AudioSettings.dspTime) { position = 0; Play(); return; }
+            if (time <= AudioSettings.dspTime) { this.time = 0; Play(); return; }
             scheduledAt = time;
             Track();
         }
@@ -76,7 +71,7 @@ namespace UnityEngine
             playing = false;
             paused = false;
             scheduledAt = -1;
-            position = 0;
+            time = 0;
             oneShotsLeft.Clear();
         }
 
@@ -90,17 +85,17 @@ namespace UnityEngine
             foreach (AudioSource s in active.ToList())
             {
                 if (s.destroyed) { active.Remove(s); continue; }
-                if (s.scheduledAt >= 0 && AudioSettings.dspTime >= s.scheduledAt) { s.position = 0; s.Play(); continue; }
+                if (s.scheduledAt >= 0 && AudioSettings.dspTime >= s.scheduledAt) { s.time = 0; s.Play(); continue; }
                 if (s.paused) continue;
                 for (int i = 0; i < s.oneShotsLeft.Count; i++) s.oneShotsLeft[i] -= deltaTime;
                 s.oneShotsLeft.RemoveAll(t => t <= 0);
                 if (s.playing && s.clip != null)
                 {
-                    s.position += deltaTime;
-                    if (s.position >= s.clip.length)
+                    s.time += deltaTime;
+                    if (s.time >= s.clip.length)
                     {
-                        if (s.loop && s.clip.length > 0) s.position %= s.clip.length;
-                        else { s.playing = false; s.position = 0; }
+                        if (s.loop && s.clip.length > 0) s.time %= s.clip.length;
+                        else { s.playing = false; s.time = 0; }
                     }
                 }
                 if (!s.playing && s.scheduledAt < 0 && s.oneShotsLeft.Count == 0) active.Remove(s);
@@ -111,10 +106,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
-    }
+    public class AudioMixerGroup : Object { }
 
     /// <summary>A mixer with named groups and exposed float parameters.</summary>
     public class AudioMixer : Object
@@ -125,7 +117,7 @@ namespace UnityEngine.Audio
         public AudioMixer(string name, params string[] groupNames)
         {
             this.name = name;
-            foreach (string g in groupNames) groups.Add(new AudioMixerGroup { name = g, audioMixer = this });
+            foreach (string g in groupNames) groups.Add(new AudioMixerGroup { name = g });
         }
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }

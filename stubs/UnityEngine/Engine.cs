@@ -5,13 +5,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     public static class Engine
     {
-        public const string DontDestroyScene = "DontDestroyOnLoad";
         /// <summary>Seconds of game time one frame lasts.</summary>
         public static float FrameStep = 0.02f;
         /// <summary>Every line the engine and the stand-ins print goes here.</summary>

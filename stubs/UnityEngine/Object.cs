@@ -14,11 +14,9 @@ namespace UnityEngine
         static int nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] readonly int instanceId = ++nextId;
-        [NonSerialized] string objectName = string.Empty;
 
-        public virtual string name { get { return objectName; } set { objectName = value; } }
+        [field: NonSerialized] public virtual string name { get; set; } = string.Empty;
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return instanceId; }
@@ -32,15 +30,9 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
+        public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.sceneName = Engine.DontDestroyScene;
-        }
         public static T FindObjectOfType<T>() where T : Object
         {
             return Engine.AllComponents().OfType<T>().FirstOrDefault(c => (c as Component).gameObject.activeInHierarchy);
@@ -52,26 +44,20 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
-        [NonSerialized] bool active = true;
         [NonSerialized] internal string sceneName;
         public Transform transform { get; private set; }
-        public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             sceneName = Engine.CurrentSceneForNewObjects;
             transform = new RectTransform();
             Attach(transform);
             Engine.Register(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
-        public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public GameObject gameObject { get { return this; } }
+        [field: NonSerialized] public bool activeSelf { get; private set; } = true;
+        public bool activeInHierarchy { get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         void Attach(Component c)
         {
@@ -83,8 +69,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Serialization.FillDefaults(c);
             Attach(c);
@@ -125,16 +110,16 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (value == active) return;
+            if (value == activeSelf) return;
             if (value)
             {
-                active = true;
+                activeSelf = true;
                 if (activeInHierarchy && !Engine.Loading) Engine.ActivateTree(this);
             }
             else
             {
                 List<GameObject> wereActive = transform.SelfAndDescendants().Where(g => g.activeInHierarchy).ToList();
-                active = false;
+                activeSelf = false;
                 foreach (GameObject g in wereActive)
                     foreach (Behaviour b in g.components.OfType<Behaviour>().ToList()) b.Deactivate();
             }
@@ -148,43 +133,31 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        [NonSerialized] internal GameObject owner;
-        public GameObject gameObject { get { return owner; } internal set { owner = value; } }
-        public Transform transform { get { return owner.transform; } }
-        public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        [field: NonSerialized] public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 
-        public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
     }
 
     public class Transform : Component, IEnumerable
     {
-        [NonSerialized] Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Vector3 localScale = new Vector3(1, 1, 1);
-        public Vector3 position { get { return localPosition; } set { localPosition = value; } }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (t.parent != null) t = t.parent; return t; } }
-        public int childCount { get { return children.Count; } }
+        public Transform parent { get; private set; }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-        public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
+        public void SetAsLastSibling() { if (parent != null) { parent.children.Remove(this); parent.children.Add(this); } }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            if (newParent == parentTransform) return;
+            if (newParent == parent) return;
             bool wasActive = gameObject.activeInHierarchy;
             List<GameObject> wereActive = wasActive ? SelfAndDescendants().Where(g => g.activeInHierarchy).ToList() : null;
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            parentTransform = newParent;
+            if (parent != null) parent.children.Remove(this);
+            parent = newParent;
             if (newParent != null)
             {
                 newParent.children.Add(this);
@@ -218,7 +191,7 @@ namespace UnityEngine
         public enum Axis { Horizontal, Vertical }
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition;
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
+        public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
@@ -286,8 +259,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<(string method, float time)> invokes = new List<(string, float)>();
 
-        public bool useGUILayout = true;
-
         internal void ResolveCalls()
         {
             if (callsResolved) return;
@@ -300,23 +271,16 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var c = new Coroutine(this, routine);
+            var c = new Coroutine(routine);
             coroutines.Add(c);
             c.Advance();
             return c;
-        }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null));
         }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.root == routine).ToList()) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) c.Stop(); }
 
         public void Invoke(string methodName, float time) { invokes.Add((methodName, Time.time + time)); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
 
         internal void RunDueInvokes()
         {
@@ -335,8 +299,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList()) if (!c.finished && c.Ready()) c.Advance();
             coroutines.RemoveAll(c => c.finished);
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -359,27 +321,16 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForEndOfFrame : YieldInstruction { }
-
     public sealed class Coroutine : YieldInstruction
     {
-        readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool finished;
         float resumeAt = -1f;
-        bool realtime;
         Coroutine waitingFor;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        internal Coroutine(IEnumerator routine)
         {
-            this.owner = owner;
             root = routine;
             stack.Push(routine);
         }
@@ -390,7 +341,7 @@ namespace UnityEngine
         {
             if (waitingFor != null) return waitingFor.finished;
             if (resumeAt < 0) return true;
-            return (realtime ? Time.realtimeSinceStartup : Time.time) + 1e-5f >= resumeAt;
+            return Time.time + 1e-5f >= resumeAt;
         }
 
         internal void Advance()
@@ -407,8 +358,7 @@ namespace UnityEngine
                 if (!more) { stack.Pop(); continue; }
                 object current = top.Current;
                 if (current is IEnumerator nested) { stack.Push(nested); continue; }
-                if (current is WaitForSeconds w) { resumeAt = Time.time + w.seconds; realtime = false; }
-                else if (current is WaitForSecondsRealtime wr) { resumeAt = Time.realtimeSinceStartup + wr.seconds; realtime = true; }
+                if (current is WaitForSeconds w) resumeAt = Time.time + w.seconds;
                 else if (current is Coroutine c) waitingFor = c;
                 return;
             }

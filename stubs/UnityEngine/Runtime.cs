@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale = 1f;
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
@@ -21,8 +19,7 @@ namespace UnityEngine
 
         internal static void Advance(float step)
         {
-            unscaledDeltaTime = step;
-            deltaTime = step * timeScale;
+            deltaTime = step;
             time += deltaTime;
             realtimeSinceStartup += step;
             frameCount++;
@@ -30,9 +27,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0;
+            time = deltaTime = realtimeSinceStartup = levelLoadTime = 0;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -41,7 +37,6 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly Dictionary<KeyCode, bool> queued = new Dictionary<KeyCode, bool>();
         static bool mouseHeld, mouseQueued, mouseDown, mouseUp;
         static int touchesQueued = -1;
@@ -49,11 +44,9 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount { get; private set; }
         public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
-        public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
@@ -68,11 +61,10 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             down.Clear();
-            up.Clear();
             foreach (var change in queued)
             {
                 if (change.Value && held.Add(change.Key)) down.Add(change.Key);
-                if (!change.Value && held.Remove(change.Key)) up.Add(change.Key);
+                if (!change.Value) held.Remove(change.Key);
             }
             queued.Clear();
             mouseDown = mouseQueued && !mouseHeld;
@@ -83,7 +75,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); queued.Clear();
+            held.Clear(); down.Clear(); queued.Clear();
             mouseHeld = mouseQueued = mouseDown = mouseUp = false;
             touchCount = 0; touchesQueued = -1;
             mousePosition = Vector3.zero;
@@ -122,8 +114,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void SetInt(string key, int value) { Values[key] = (long)value; }
         public static void SetFloat(string key, float value) { Values[key] = (double)value; }
         public static void SetString(string key, string value) { Values[key] = value; }
@@ -162,8 +152,6 @@ namespace UnityEngine
         }
         public static int targetFrameRate = -1;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
         public static void Quit() { PlayerPrefs.Save(); Engine.QuitRequested = true; }
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
@@ -171,15 +159,12 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static int width = 1920;
-        public static int height = 1080;
+        public static int sleepTimeout;
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Random
@@ -187,7 +172,5 @@ namespace UnityEngine
         static System.Random random = new System.Random(0);
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
             if (f.DeclaringType.Assembly == EngineAssembly) return true;
-            return f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField" || a.GetType().Name == "OdinSerializeAttribute");
+            return f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "OdinSerializeAttribute");
         }
 
         /// <summary>Gives the game's empty serialized fields the value the serializer would.</summary>
@@ -45,16 +45,16 @@ namespace UnityEngine
 
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
-            if (original is GameObject go) return CloneGameObject(go, parent);
-            if (original is Component c) return ((GameObject)CloneGameObject(c.gameObject, parent)).components[c.gameObject.components.IndexOf(c)];
+            if (original is GameObject go) return CloneGameObject(go);
+            if (original is Component c) return ((GameObject)CloneGameObject(c.gameObject)).components[c.gameObject.components.IndexOf(c)];
             Object asset = original.CloneAsset();
             asset.name = original.name + "(Clone)";
             return asset;
         }
 
-        static Object CloneGameObject(GameObject original, Transform parent)
+        static Object CloneGameObject(GameObject original)
         {
             var map = new Dictionary<Object, Object>();
             bool wasLoading = Engine.Loading;
@@ -66,7 +66,6 @@ namespace UnityEngine
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map);
                 copy.name = original.name + "(Clone)";
-                if (parent != null) copy.transform.SetParent(parent, false);
             }
             finally { Engine.Loading = wasLoading; }
             if (copy.activeInHierarchy && !Engine.Loading) Engine.ActivateTree(copy);

@@ -12,35 +12,21 @@ namespace UnityEngine.EventSystems
 
         public bool sendNavigationEvents = true;
 
-        [NonSerialized] GameObject selected;
-        [NonSerialized] bool selecting;
-
         static EventSystem()
         {
             Engine.Resetting += () => systems.Clear();
         }
 
-        /// <summary>The most recently enabled event system, or the one assigned here.</summary>
+        /// <summary>The most recently enabled event system.</summary>
         public static EventSystem current
         {
             get { return systems.Count > 0 ? systems[systems.Count - 1] : null; }
-            set
-            {
-                if (value == null || !systems.Remove(value)) return;
-                systems.Add(value);
-            }
         }
 
-        public GameObject currentSelectedGameObject
-        {
-            get { return selected; }
-        }
+        [field: NonSerialized] public GameObject currentSelectedGameObject { get; private set; }
 
         /// <summary>True while a selection change is sending its select and deselect events.</summary>
-        public bool alreadySelecting
-        {
-            get { return selecting; }
-        }
+        [field: NonSerialized] public bool alreadySelecting { get; private set; }
 
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -49,22 +35,22 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
-            if (selecting)
+            if (alreadySelecting)
             {
                 Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
                 return;
             }
-            selecting = true;
+            alreadySelecting = true;
             try
             {
-                if (selected == this.selected) return;
-                Send<IDeselectHandler>(this.selected, h => h.OnDeselect(pointer));
-                this.selected = selected;
+                if (selected == currentSelectedGameObject) return;
+                Send<IDeselectHandler>(currentSelectedGameObject, h => h.OnDeselect(pointer));
+                currentSelectedGameObject = selected;
                 Send<ISelectHandler>(selected, h => h.OnSelect(pointer));
             }
             finally
             {
-                selecting = false;
+                alreadySelecting = false;
             }
         }
 
@@ -86,7 +72,7 @@ namespace UnityEngine.EventSystems
         protected virtual void Update()
         {
             if (current != this || !sendNavigationEvents) return;
-            if (selected == null) return;
+            if (currentSelectedGameObject == null) return;
 
             MoveDirection direction = MoveDirection.None;
             if (Input.GetKeyDown(KeyCode.UpArrow)) direction = MoveDirection.Up;
@@ -97,13 +83,13 @@ namespace UnityEngine.EventSystems
             {
                 var axisData = new AxisEventData(this);
                 axisData.moveDir = direction;
-                Send<IMoveHandler>(selected, h => h.OnMove(axisData));
+                Send<IMoveHandler>(currentSelectedGameObject, h => h.OnMove(axisData));
             }
 
-            if (selected != null && Input.GetKeyDown(KeyCode.Return))
+            if (currentSelectedGameObject != null && Input.GetKeyDown(KeyCode.Return))
             {
                 var submitData = new BaseEventData(this);
-                Send<ISubmitHandler>(selected, h => h.OnSubmit(submitData));
+                Send<ISubmitHandler>(currentSelectedGameObject, h => h.OnSubmit(submitData));
             }
         }
 

@@ -4,10 +4,7 @@ namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField] float m_Alpha = 1f;
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] bool m_BlocksRaycasts = true;
-        [SerializeField] bool m_IgnoreParentGroups;
+        float m_Alpha = 1f;
 
         /// <summary>Kept within 0..1.</summary>
         public float alpha
@@ -16,23 +13,9 @@ namespace UnityEngine
             set { m_Alpha = Mathf.Clamp01(value); }
         }
 
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return m_BlocksRaycasts; }
-            set { m_BlocksRaycasts = value; }
-        }
+        public bool interactable { get; set; } = true;
 
         /// <summary>When set, groups further up do not affect the objects below this one.</summary>
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
-            set { m_IgnoreParentGroups = value; }
-        }
+        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -6,16 +6,11 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] RectTransform m_Content;
-        [SerializeField] RectTransform m_Viewport;
-        [SerializeField] bool m_Horizontal = true;
-        [SerializeField] bool m_Vertical = true;
-
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public RectTransform content { get; set; }
         /// <summary>The visible area; without one the ScrollRect's own rect is used.</summary>
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
 
         public float horizontalNormalizedPosition
         {
@@ -31,7 +26,7 @@ namespace UnityEngine.UI
 
         RectTransform ViewRect
         {
-            get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
+            get { return viewport != null ? viewport : (RectTransform)transform; }
         }
 
         /// <summary>World-space start (left or bottom edge) and length of a rect along an axis.</summary>
@@ -49,8 +44,8 @@ namespace UnityEngine.UI
         /// </summary>
         float GetNormalizedPosition(int axis)
         {
-            if (m_Content == null) return 0f;
-            Span(m_Content, axis, out float contentMin, out float contentSize);
+            if (content == null) return 0f;
+            Span(content, axis, out float contentMin, out float contentSize);
             Span(ViewRect, axis, out float viewMin, out float viewSize);
             float hidden = contentSize - viewSize;
             if (hidden <= 0) return viewMin > contentMin ? 1f : 0f;
@@ -60,14 +55,14 @@ namespace UnityEngine.UI
         /// <summary>Moves the content so that GetNormalizedPosition reads the given value.</summary>
         void SetNormalizedPosition(float value, int axis)
         {
-            if (m_Content == null) return;
-            Span(m_Content, axis, out float contentMin, out float contentSize);
+            if (content == null) return;
+            Span(content, axis, out float contentMin, out float contentSize);
             Span(ViewRect, axis, out float viewMin, out float viewSize);
             float hidden = contentSize - viewSize;
             float offset = viewMin - value * hidden - contentMin;
             if (offset == 0) return;
-            Vector3 local = m_Content.localPosition;
-            Vector2 anchored = m_Content.anchoredPosition;
+            Vector3 local = content.localPosition;
+            Vector2 anchored = content.anchoredPosition;
             if (axis == 0)
             {
                 local.x += offset;
@@ -78,8 +73,8 @@ namespace UnityEngine.UI
                 local.y += offset;
                 anchored.y += offset;
             }
-            m_Content.localPosition = local;
-            m_Content.anchoredPosition = anchored;
+            content.localPosition = local;
+            content.anchoredPosition = anchored;
         }
     }
 }

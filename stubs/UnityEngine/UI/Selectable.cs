@@ -1,6 +1,6 @@
 // Stand-in for Unity UI's Selectable and Navigation (UnityEngine.UI): the base of Button, Toggle,
-// Slider and the input field, with its interactable flag, its hover and selection state and its
-// navigation to neighbouring Selectables.
+// Slider and the input field, with its interactable flag and its navigation to neighbouring
+// Selectables.
 using System;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -19,50 +19,19 @@ namespace UnityEngine.UI
             Explicit = 4
         }
 
-        [SerializeField] Mode m_Mode;
-        [SerializeField] Selectable m_SelectOnUp;
-        [SerializeField] Selectable m_SelectOnDown;
-        [SerializeField] Selectable m_SelectOnLeft;
-        [SerializeField] Selectable m_SelectOnRight;
-
-        public Mode mode { get { return m_Mode; } set { m_Mode = value; } }
-        public Selectable selectOnUp { get { return m_SelectOnUp; } set { m_SelectOnUp = value; } }
-        public Selectable selectOnDown { get { return m_SelectOnDown; } set { m_SelectOnDown = value; } }
-        public Selectable selectOnLeft { get { return m_SelectOnLeft; } set { m_SelectOnLeft = value; } }
-        public Selectable selectOnRight { get { return m_SelectOnRight; } set { m_SelectOnRight = value; } }
-
-        /// <summary>Explicit: the game's menus wire their neighbours by hand.</summary>
-        public static Navigation defaultNavigation
-        {
-            get
-            {
-                var nav = new Navigation();
-                nav.m_Mode = Mode.Explicit;
-                return nav;
-            }
-        }
+        public Mode mode;
+        public Selectable selectOnUp;
+        public Selectable selectOnDown;
+        public Selectable selectOnLeft;
+        public Selectable selectOnRight;
     }
 
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IMoveHandler
     {
-        public enum SelectionState
-        {
-            Normal,
-            Highlighted,
-            Selected,
-            Disabled
-        }
+        bool m_Interactable = true;
 
-        [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
-        [SerializeField] bool m_Interactable = true;
-        [NonSerialized] bool isPointerInside;
-        [NonSerialized] bool hasSelection;
-
-        public Navigation navigation
-        {
-            get { return m_Navigation; }
-            set { m_Navigation = value; }
-        }
+        /// <summary>Explicit by default: the game's menus wire their neighbours by hand.</summary>
+        public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Explicit };
 
         /// <summary>Turning it off while this object is selected clears the selection.</summary>
         public bool interactable
@@ -98,42 +67,12 @@ namespace UnityEngine.UI
             return true;
         }
 
-        /// <summary>What the selectable would show: disabled, selected, hovered or normal.</summary>
-        public SelectionState currentSelectionState
-        {
-            get
-            {
-                if (!IsInteractable()) return SelectionState.Disabled;
-                if (hasSelection) return SelectionState.Selected;
-                if (isPointerInside) return SelectionState.Highlighted;
-                return SelectionState.Normal;
-            }
-        }
-
         public virtual void OnPointerEnter(PointerEventData eventData)
         {
-            isPointerInside = true;
         }
 
         public virtual void OnPointerExit(PointerEventData eventData)
         {
-            isPointerInside = false;
-        }
-
-        public virtual void OnSelect(BaseEventData eventData)
-        {
-            hasSelection = true;
-        }
-
-        public virtual void OnDeselect(BaseEventData eventData)
-        {
-            hasSelection = false;
-        }
-
-        protected virtual void OnDisable()
-        {
-            isPointerInside = false;
-            hasSelection = false;
         }
 
         public virtual Selectable FindSelectableOnUp() { return FindNeighbour(MoveDirection.Up); }
@@ -163,15 +102,16 @@ namespace UnityEngine.UI
         /// </summary>
         Selectable FindNeighbour(MoveDirection dir)
         {
-            Navigation.Mode mode = m_Navigation.mode;
+            Navigation nav = navigation;
+            Navigation.Mode mode = nav.mode;
             if (mode == Navigation.Mode.Explicit)
             {
                 switch (dir)
                 {
-                    case MoveDirection.Up: return m_Navigation.selectOnUp;
-                    case MoveDirection.Down: return m_Navigation.selectOnDown;
-                    case MoveDirection.Left: return m_Navigation.selectOnLeft;
-                    default: return m_Navigation.selectOnRight;
+                    case MoveDirection.Up: return nav.selectOnUp;
+                    case MoveDirection.Down: return nav.selectOnDown;
+                    case MoveDirection.Left: return nav.selectOnLeft;
+                    default: return nav.selectOnRight;
                 }
             }
             bool vertical = dir == MoveDirection.Up || dir == MoveDirection.Down;
@@ -187,7 +127,7 @@ namespace UnityEngine.UI
             foreach (Selectable other in Engine.FindAll<Selectable>().ToList())
             {
                 if (other == this || !other.IsActive() || !other.IsInteractable()) continue;
-                if (other.m_Navigation.mode == Navigation.Mode.None) continue;
+                if (other.navigation.mode == Navigation.Mode.None) continue;
                 Vector2 to = Centre(other);
                 float vx = to.x - from.x, vy = to.y - from.y;
                 float along = vx * dx + vy * dy;

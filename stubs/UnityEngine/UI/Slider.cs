@@ -14,37 +14,10 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] float m_MinValue = 0f;
-        [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] protected float m_Value;
-        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        /// <summary>Changing a bound clamps the value again (raising onValueChanged if it moves).</summary>
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
+        float m_MinValue = 0f;
+        float m_MaxValue = 1f;
+        float m_Value;
+        public SliderEvent onValueChanged = new SliderEvent();
 
         /// <summary>Clamped to the bounds; a changed value raises onValueChanged.</summary>
         public virtual float value
@@ -58,7 +31,7 @@ namespace UnityEngine.UI
             float clamped = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
             if (m_Value == clamped) return;
             m_Value = clamped;
-            m_OnValueChanged.Invoke(clamped);
+            onValueChanged.Invoke(clamped);
         }
 
         float stepSize

@@ -6,14 +6,14 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, ISubmitHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
         {
         }
 
-        [SerializeField] bool m_IsOn;
+        bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         /// <summary>Setting a different value raises onValueChanged with it.</summary>

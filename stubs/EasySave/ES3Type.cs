@@ -194,79 +194,57 @@ public class ES3ReflectedType : ES3ObjectType
     }
 }
 
-public class ES3Type_string : ES3Type
+/// <summary>A built-in type written as a plain JSON value; null stays null.</summary>
+public abstract class ES3ValueType : ES3Type
+{
+    protected ES3ValueType(Type type) : base(type)
+    {
+    }
+
+    internal override JToken Write(object value)
+    {
+        return value == null ? JValue.CreateNull() : new JValue(value);
+    }
+
+    internal override object Read<T>(JToken token)
+    {
+        return IsNull(token) ? null : token.ToObject(type);
+    }
+}
+
+public class ES3Type_string : ES3ValueType
 {
     public static ES3Type Instance = new ES3Type_string();
 
     ES3Type_string() : base(typeof(string))
     {
     }
-
-    internal override JToken Write(object value)
-    {
-        return value == null ? JValue.CreateNull() : new JValue((string)value);
-    }
-
-    internal override object Read<T>(JToken token)
-    {
-        return IsNull(token) ? null : (string)token;
-    }
 }
 
-public class ES3Type_bool : ES3Type
+public class ES3Type_bool : ES3ValueType
 {
     public static ES3Type Instance = new ES3Type_bool();
 
     ES3Type_bool() : base(typeof(bool))
     {
     }
-
-    internal override JToken Write(object value)
-    {
-        return new JValue((bool)value);
-    }
-
-    internal override object Read<T>(JToken token)
-    {
-        return (bool)token;
-    }
 }
 
-public class ES3Type_int : ES3Type
+public class ES3Type_int : ES3ValueType
 {
     public static ES3Type Instance = new ES3Type_int();
 
     ES3Type_int() : base(typeof(int))
     {
     }
-
-    internal override JToken Write(object value)
-    {
-        return new JValue((long)(int)value);
-    }
-
-    internal override object Read<T>(JToken token)
-    {
-        return (int)token;
-    }
 }
 
-public class ES3Type_float : ES3Type
+public class ES3Type_float : ES3ValueType
 {
     public static ES3Type Instance = new ES3Type_float();
 
     ES3Type_float() : base(typeof(float))
     {
-    }
-
-    internal override JToken Write(object value)
-    {
-        return new JValue((float)value);
-    }
-
-    internal override object Read<T>(JToken token)
-    {
-        return (float)token;
     }
 }
 

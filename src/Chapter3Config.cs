@@ -450,15 +450,15 @@ public class Chapter3Config : ChapterConfig
         // not altered.
         RecordManager.Instance.currentRecord = new Sequence(RecordManager.Instance.currentRecord);
         
-        // Stabiliser recordings keep their tags and text so they can still trigger the extension
-        // and be recognised. Every other tag is dropped and replaced by SCRAMBLED alone.
+        // Stabiliser recordings keep their tags so they can still trigger the extension. Every
+        // other tag is dropped and replaced by SCRAMBLED alone.
         if (!(RecordManager.Instance.currentRecord.tags.Contains("STABILISER")))
         {
             RecordManager.Instance.currentRecord.tags = new List<string>();
             RecordManager.Instance.currentRecord.tags.Add("SCRAMBLED");
-
-            RecordManager.Instance.currentRecord.content = LocalizationManager.Instance.GetText("ingame-scrambled-broadcast");
         }
+
+        RecordManager.Instance.currentRecord.content = LocalizationManager.Instance.GetText("ingame-scrambled-broadcast");
     }
 
     /// <summary>

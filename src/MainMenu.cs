@@ -186,7 +186,7 @@ public class MainMenu : SerializedMonoBehaviour
 
         // Update navigation to ensure the up direction points to the chapter select buttons
         chapterSelectView.GetComponent<UIGroupRoot>().initialTarget = selectedButton;
-        chapterSelectView.GetComponent<UIGroupRoot>().SelectInitial();
+        chapterSelectView.GetComponent<UIGroupRoot>().ForceSelection(selectedButton);
 
     }
 

@@ -104,7 +104,7 @@ public class PAX_Chapter2Config : ChapterConfig
 
 			ActionManager.Instance.preventPause = false;
 
-			ActionManager.Instance.DisableAction(ActionManager.ActionType.All, false);
+			ActionManager.Instance.DisableAction(ActionManager.ActionType.All, true);
 		});
 
 		PostInit();
@@ -135,7 +135,7 @@ public class PAX_Chapter2Config : ChapterConfig
 		// player cannot miss the prompt.
 		if (sequence.id == "1559701" && learningUpload)
 		{
-			ActionManager.Instance.EnableAction (ActionManager.ActionType.Upload);
+			ActionManager.Instance.EnableAction (ActionManager.ActionType.Upload, true);
 
 			TimeLoopManager.Instance.running = false;
 			currentCoroutine = StartCoroutine(PAX_AnimateAction(sequence.duration, "UploadAction"));
@@ -177,7 +177,7 @@ public class PAX_Chapter2Config : ChapterConfig
 	{
 		if (sequence.id == "48230152" && learningRecord)
 		{
-			ActionManager.Instance.EnableAction (ActionManager.ActionType.Record);
+			ActionManager.Instance.EnableAction (ActionManager.ActionType.Record, true);
 
 			TimeLoopManager.Instance.running = false;
 			currentCoroutine = StartCoroutine(PAX_AnimateAction(sequence.duration, "RecordAction"));
@@ -187,7 +187,7 @@ public class PAX_Chapter2Config : ChapterConfig
 		// for the sequence length.
 		if (sequence.id == "414478" && learningTuner)
 		{
-			ActionManager.Instance.EnableAction(ActionManager.ActionType.Tuner);
+			ActionManager.Instance.EnableAction(ActionManager.ActionType.Tuner, true);
 
 			TimeLoopManager.Instance.running = false;
 			currentCoroutine = StartCoroutine(PAX_AnimateAction(1f, "TunerAction"));
@@ -221,7 +221,7 @@ public class PAX_Chapter2Config : ChapterConfig
 		if (learningRecord)
 		{
 			learningRecord = false;
-			ActionManager.Instance.DisableAction (ActionManager.ActionType.Record);
+			ActionManager.Instance.DisableAction (ActionManager.ActionType.Record, true);
 			learningTuner = true;
 		}
 	}
@@ -248,7 +248,7 @@ public class PAX_Chapter2Config : ChapterConfig
 
 			tutorialAnimator.gameObject.SetActive(false);
 
-			ActionManager.Instance.DisableAction(ActionManager.ActionType.Tuner);
+			ActionManager.Instance.DisableAction(ActionManager.ActionType.Tuner, true);
 		}
 		else
 		{
@@ -274,7 +274,7 @@ public class PAX_Chapter2Config : ChapterConfig
 
 			tutorialAnimator.gameObject.SetActive(false);
 
-			ActionManager.Instance.DisableAction(ActionManager.ActionType.Tuner);
+			ActionManager.Instance.DisableAction(ActionManager.ActionType.Tuner, true);
 		}
 		else
 		{
@@ -309,7 +309,7 @@ public class PAX_Chapter2Config : ChapterConfig
 			TimeLoopManager.Instance.running = true;
 			TimeLoopManager.Instance.Skip(TunerManager.Instance.currentStation.TimeRemaining());
 
-			ActionManager.Instance.EnableAction (ActionManager.ActionType.All);
+			ActionManager.Instance.EnableAction (ActionManager.ActionType.All, true);
 		}
 	}
 

@@ -84,6 +84,11 @@ public class ScrollingCredits : MonoBehaviour {
 
     public void MagicGestureHandler()
     {
+        // Registered for good in Start, so it acts only while the credits are open.
+        if (!isActiveAndEnabled)
+        {
+            return;
+        }
         gameObject.GetComponent<UIGroupRoot>().TriggerCancel();
     }
 

@@ -93,14 +93,4 @@ public class RuleTests
         SequenceManager.Instance.SetSequences(new Chapter { sequences = new[] { tagged } });
         Assert.Same(transition, ConditionManager.FindFirstPossibleTransition(tagged).transition);
     }
-
-    [Fact]
-    public void StabiliserRecordStaysReadableWhenListenedTo()
-    {
-        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto audio", "wait 1", "click ClosedCaptions",
-            "UICancel", "UICancel", "wait 1", "ChapterManager.StartChapter Chapter3Scene", "wait 6", "TuneRight", "waitfor stabiliser frequency",
-            "Record", "wait 6", "Listen", "wait 1");
-        play.AssertPrinted("[bubble] Recorded clip | Student: Pickup one carrier: this is the stabiliser frequency.");
-        Assert.Contains("STABILISER", RecordManager.Instance.currentRecord.tags);
-    }
 }

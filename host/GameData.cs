@@ -14,13 +14,7 @@ using static SceneKit;
 /// </summary>
 public class GameData
 {
-    public readonly string Dir;
-    public float AutoRestartSeconds = 90f;
-
-    public GameData(string dir = null)
-    {
-        Dir = dir ?? Path.Combine(AppContext.BaseDirectory, "data");
-    }
+    public readonly string Dir = Path.Combine(AppContext.BaseDirectory, "data");
 
     string Read(string file) { return File.ReadAllText(Path.Combine(Dir, file)); }
 
@@ -95,10 +89,9 @@ public class GameData
                 bank.assetsDictionary[extra.Name] = Clip(extra.Name, (float)extra.Value);
             banks.Add(new ChapterConfig.VoiceBank { language = language, voiceBankSO = bank });
         }
-        // The language of the first document comes first, as the scene's arrays list it.
-        string first = (string)settings["firstLanguage"] ?? "En";
-        config.documents = documents.OrderBy(d => d.language == first ? 0 : 1).ToArray();
-        config.voiceBanks = banks.OrderBy(b => b.language == first ? 0 : 1).ToArray();
+        // English comes first, as the scene's arrays list it.
+        config.documents = documents.OrderBy(d => d.language == "En" ? 0 : 1).ToArray();
+        config.voiceBanks = banks.OrderBy(b => b.language == "En" ? 0 : 1).ToArray();
         config.bedAssets = ((JObject)settings["beds"] ?? new JObject()).Properties().Select(p => Clip(p.Name, (float)p.Value)).ToArray();
         config.nextChapterName = (string)settings["next"] ?? string.Empty;
         config.titleLocalizationKey = (string)settings["title"];

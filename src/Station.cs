@@ -37,7 +37,8 @@ public class Station : MonoBehaviour {
 
   /// <summary>
   /// Station time at which the current bed was at position 0, so the bed position is the station
-  /// time (playedOffset + currentSequencePlayedOffset) - lastBedStart. For example, StartBed at playedOffset 30 with offset 5 gives 25.
+  /// time (playedOffset + currentSequencePlayedOffset) - lastBedStart. For example, StartBed at
+  /// playedOffset 30 with offset 5 gives 25.
   /// </summary>
   public float lastBedStart;
 

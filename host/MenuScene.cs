@@ -30,6 +30,7 @@ public static class MenuScene
     {
         GameObject view = Object(name, parent, false);
         UIGroupRoot root = view.AddComponent<UIGroupRoot>();
+        view.AddComponent<AccessibleUIGroupRoot>();
         root.isPopup = popup;
         if (cancel != null) root.CancelEvent.AddListener(() => cancel());
         Screen(name, view);
@@ -79,7 +80,7 @@ public static class MenuScene
         Add<AchievementManager>("AchievementManager");
         var debugMode = Add<DebugModeManager>("DebugModeManager");
         Add<AudioMixerSettingsManager>("AudioMixerSettingsManager").mainMixer = mainMixer;
-        Add<ActionManager>("ActionManager");
+        var actions = Add<ActionManager>("ActionManager");
         Add<UploadManager>("UploadManager");
         var hints = Add<HintSystemManager>("HintSystemManager");
         hints.voiceSource = Add<AudioSource>("hint", hints.transform);
@@ -121,11 +122,14 @@ public static class MenuScene
         display.defaultBubbleStyle.bubbleTips = new[] { tip, tip, tip };
         display.whileTuningBubbleStyle = ScriptableObject.CreateInstance<BubbleStyleScriptableObject>();
         display.whileTuningBubbleStyle.bubbleTips = new[] { tip };
-        display.landscapeLayouts = new InGameLayout[]
-        {
-            Fill(Add<GesturesInGameLayout>("GesturesLayout", gameCanvas.transform)),
-            Fill(Add<ButtonsInGameLayout>("ButtonsLayout", gameCanvas.transform))
-        };
+        var buttons = Fill(Add<ButtonsInGameLayout>("ButtonsLayout", gameCanvas.transform));
+        display.landscapeLayouts = new InGameLayout[] { Fill(Add<GesturesInGameLayout>("GesturesLayout", gameCanvas.transform)), buttons };
+        buttons.forwardButton.GetComponent<Button>().onClick.AddListener(actions.ForwardAction);
+        buttons.recordButton.GetComponent<Button>().onClick.AddListener(actions.RecordAction);
+        buttons.uploadButton.GetComponent<Button>().onClick.AddListener(actions.UploadAction);
+        buttons.listenButton.GetComponent<Button>().onClick.AddListener(actions.ListenAction);
+        buttons.tuneLeftButton.GetComponent<Button>().onClick.AddListener(actions.TuneLeftAction);
+        buttons.tuneRightButton.GetComponent<Button>().onClick.AddListener(actions.TuneRightAction);
         display.portraitLayouts = new InGameLayout[0];
         display.chapterLoadingOverlay = Object("ChapterLoadingOverlay", null, false);
         Fill(display);
@@ -146,7 +150,7 @@ public static class MenuScene
         // ---- menus ----
         GameObject menuCanvas = demo ? BuildDemoMenu(chapterManager, debugMode) : BuildMainMenu(chapterManager, debugMode);
         GameObject pauseCanvas = BuildPauseMenu();
-        GameObject settingsCanvas = BuildSettingsMenu(data);
+        GameObject settingsCanvas = BuildSettingsMenu(localization.interfaceTexts);
         GameObject endingCanvas = Object("EndingScreenCanvas", null, false);
 
         var menu = Add<MenuManager>("MenuManager");
@@ -163,7 +167,7 @@ public static class MenuScene
         {
             var restart = Add<RestartManager>("RestartManager");
             restart.autoRestart = true;
-            restart.autoRestartSeconds = data.AutoRestartSeconds;
+            restart.autoRestartSeconds = 90f;
             restart.forceLocaleOnRestart = "En";
         }
     }
@@ -187,6 +191,10 @@ public static class MenuScene
         logo.exitEvent.AddListener(() => msm.Goto("main"));
         menu.audioLogo = logo;
         menu.visualizer = Add<Image>("MenuVisualizer", t).gameObject.AddComponent<FakeBarVisualizerMaterialModifier>();
+        // The hidden tap target: ten taps toggle debug mode; keyboard navigation passes it by.
+        Button debugTap = Add<Button>("DebugTapTarget", t);
+        debugTap.navigation = new Navigation { mode = Navigation.Mode.None };
+        debugTap.onClick.AddListener(debugMode.ToggleProgress);
 
         menu.mainView = View("main", t);
         Transform main = menu.mainView.transform;
@@ -203,7 +211,11 @@ public static class MenuScene
 
         menu.screenReaderWarningPopup = View("screenreaderwarning", t, null, true);
         Label("Text", menu.screenReaderWarningPopup.transform, "screen-reader-warning");
-        Button ok = Button("ScreenReaderWarningOk", menu.screenReaderWarningPopup.transform, "menu-ok", () => menu.screenReaderWarningPopup.SetActive(false));
+        Button ok = Button("ScreenReaderWarningOk", menu.screenReaderWarningPopup.transform, "menu-ok", () =>
+        {
+            menu.screenReaderWarningPopup.SetActive(false);
+            menu.mainView.GetComponent<UIGroupRoot>().SelectInitial();
+        });
         Initial(menu.screenReaderWarningPopup, ok);
 
         menu.disclaimerView = View("disclaimer", t);
@@ -234,7 +246,9 @@ public static class MenuScene
         menu.scrollingCredits.buttonSpeedFactor = 3f;
         menu.scrollingCredits.pauseDuration = 2f;
         menu.scrollingCredits.speedupDuration = 1f;
-        Label("Text", menu.scrollingCredits.scrollRect.transform, "credits-text");
+        // The credits text is the scrolled content, taller than the view.
+        menu.scrollingCredits.scrollRect.content = (RectTransform)Label("Text", menu.scrollingCredits.scrollRect.transform, "credits-text").transform;
+        menu.scrollingCredits.scrollRect.content.sizeDelta = new Vector2(100, 1000);
         Initial(menu.creditsView, Button("CreditsBack", menu.creditsView.transform, "menu-back", () => menu.ExitCredits()));
 
         menu.googlePlayGamesView = View("googleplaygames", t, () => msm.Goto("main"));
@@ -337,7 +351,7 @@ public static class MenuScene
         return canvas;
     }
 
-    static GameObject BuildSettingsMenu(GameData data)
+    static GameObject BuildSettingsMenu(LocalizedStringsCollectionScriptableObject texts)
     {
         GameObject canvas = Object("SettingsMenuCanvas", null, false);
         var msm = canvas.AddComponent<MenuStateMachine.MenuStateMachine>();
@@ -359,9 +373,9 @@ public static class MenuScene
         settings.currentLanguageTextLabel = Text("CurrentTextLanguage", lang);
         Initial(settings.languageView, settings.languageAudioButton.GetComponent<Button>());
         settings.languageAudioView = View("audiolanguage", lang, () => settings.languageAudioView.SetActive(false), true);
-        settings.languageAudioSelector = LanguageSelector(settings.languageAudioView.transform);
+        settings.languageAudioSelector = LanguageSelector(settings.languageAudioView.transform, texts);
         settings.languageTextView = View("textlanguage", lang, () => settings.languageTextView.SetActive(false), true);
-        settings.languageTextSelector = LanguageSelector(settings.languageTextView.transform);
+        settings.languageTextSelector = LanguageSelector(settings.languageTextView.transform, texts);
 
         settings.controlsView_DESKTOP = View("controls", t, () => msm.Goto("main"));
         settings.controlsView_MOBILE = Object("ControlsMobile", t, false);
@@ -388,8 +402,10 @@ public static class MenuScene
         settings.audioView = View("audio", t, () => settings.ExitAudio());
         Transform a = settings.audioView.transform;
         settings.stationsVolumeSlider = Add<Slider>("StationsVolume", a);
+        SliderLabel(settings.stationsVolumeSlider, "settings-stations-volume");
         settings.stationsVolumePreviewSource = Add<AudioSource>("preview", a);
         settings.SFXVolumeSlider = Add<Slider>("SFXVolume", a);
+        SliderLabel(settings.SFXVolumeSlider, "settings-sfx-volume");
         settings.SFXVolumePreviewSource = Add<AudioSource>("preview", a);
         settings.SFXVolumePreviewSource.clip = Clip("sfxPreview", 1f);
         foreach (string locale in LocalizationManager.supportedLanguages)
@@ -405,13 +421,23 @@ public static class MenuScene
         return canvas;
     }
 
-    static SelectionPopupGroup LanguageSelector(Transform parent)
+    /// <summary>The slider's label from the interface texts, read by the reader when it is selected.</summary>
+    static void SliderLabel(Slider slider, string key)
+    {
+        slider.gameObject.AddComponent<AccessibleTMProLabel>().m_NameLabel = Label("Label", slider.transform, key).gameObject;
+    }
+
+    static SelectionPopupGroup LanguageSelector(Transform parent, LocalizedStringsCollectionScriptableObject texts)
     {
         var group = Add<SelectionPopupGroup>("Selector", parent);
         group.radios = LocalizationManager.supportedLanguages.Select(l =>
         {
             Button b = Button(l, group.transform, "language-" + l.ToLowerInvariant());
-            return new SelectionPopupGroup.Radio { name = l, button = b, label = b.GetComponentInChildren<TextMeshProUGUI>(true) };
+            // Each language's own name, the same in every locale, as the scene's labels hold it
+            // before the popup first opens.
+            TextMeshProUGUI label = b.GetComponentInChildren<TextMeshProUGUI>(true);
+            label.text = texts.GetLocalizedString("En", "language-" + l.ToLowerInvariant());
+            return new SelectionPopupGroup.Radio { name = l, button = b, label = label };
         }).ToArray();
         return group;
     }

@@ -24,10 +24,10 @@ public class Session
     readonly List<(string name, GameObject view)> opening = new List<(string, GameObject)>();
     string lastBubble = string.Empty;
 
-    public Session(bool demo = false, GameData data = null)
+    public Session(bool demo = false)
     {
         Demo = demo;
-        Data = data ?? new GameData();
+        Data = new GameData();
     }
 
     public void Boot()
@@ -121,9 +121,9 @@ public class Session
                 case "move": Input.SetPointer(new Vector3(Number(words[1]), Number(words[2])), true); Step(); return;
                 case "release": Input.SetPointer(new Vector3(Number(words[1]), Number(words[2])), false); Step(); return;
                 case "touch": Input.SetTouchCount((int)Number(words[1])); Step(); return;
-                case "click": Click(Find(rest)); Step(); return;
+                case "click": Input.SetPointer(Input.mousePosition, true); Step(); Input.SetPointer(Input.mousePosition, false); Click(Find(rest)); Step(); return;
                 case "select": EventSystem.current.SetSelectedGameObject(Find(rest)); Step(); return;
-                case "type": Engine.FindAll<TMP_InputField>().First(f => f.gameObject.activeInHierarchy).text = rest; Step(); return;
+                case "type": Type(rest); return;
             }
             if (words[0].Contains('.')) { Call(words[0], words.Skip(1).ToArray()); Step(); return; }
             Press(Keys(words[0]).First());
@@ -163,6 +163,18 @@ public class Session
         Input.SetKey(key, true);
         Wait(seconds);
         Input.SetKey(key, false);
+        Step();
+    }
+
+    /// <summary>Types the text into the open input field, its letter and digit keys pressed for a frame.</summary>
+    void Type(string text)
+    {
+        Engine.FindAll<TMP_InputField>().First(f => f.gameObject.activeInHierarchy).text = text;
+        KeyCode[] keys = text.Where(c => c < 128 && char.IsLetterOrDigit(c))
+            .Select(c => Enum.Parse<KeyCode>(char.IsDigit(c) ? "Alpha" + c : char.ToUpperInvariant(c).ToString())).ToArray();
+        foreach (KeyCode key in keys) Input.SetKey(key, true);
+        Step();
+        foreach (KeyCode key in keys) Input.SetKey(key, false);
         Step();
     }
 

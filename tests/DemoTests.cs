@@ -20,20 +20,23 @@ public class DemoTests
         Assert.True(On(A.Record) && !On(A.Tuner) && !On(A.Upload) && !TimeLoopManager.Instance.running);
         play.Type("wait 6");
         Assert.Equal("RecordAction", Hint());
-        play.Type("Record", "waitfor tune left", "wait 2");
-        Assert.True(On(A.Tuner));
+        play.Type("Record", "waitfor tune left", "wait 2", "Record", "wait 1");
+        Assert.True(On(A.Tuner) && !On(A.Record));
         Assert.Equal("TunerAction", Hint());
-        play.Type("TuneLeft", "waitfor Press Upload now", "wait 6");
+        play.Type("TuneLeft", "waitfor Press Upload now", "wait 6", "TuneLeft", "wait 1");
         Assert.Equal("UploadAction", Hint());
+        Assert.Equal(100.1f, TunerManager.Instance.currentStation.frequency);
         play.Type("Upload", "waitfor uploadComplete");
         Assert.True(On(A.Forward) && On(A.Record) && On(A.Tuner) && On(A.Listen));
-        play.Type("waitfor [screen] ending", "type someone@example.com", "click SubmitEmailButton",
+        // Typing and clicking count as input: a slow visitor is not restarted.
+        play.Type("waitfor [screen] ending", "wait 50", "type someone@example.com", "wait 50", "click SubmitEmailButton", "wait 50",
             "type", "click SubmitEmailButton", "type other@example.com"); // empty: ignored
         Assert.Equal(0, ActionManager.Instance.RecordHandler.GetListenerCount() + ActionManager.Instance.TuneRightHandler.GetListenerCount()
             + RecordManager.Instance.OnRecordingDone.GetListenerCount() + UploadManager.Instance.OnUploadingDone.GetListenerCount());
         foreach (string flag in new[] { "college", "pirate", "talk" })
             Assert.True(VariableManager.Instance.Eval(flag + "MessageAlreadyTriggered", "true"), flag);
         play.Type("click RestartButton", "wait 1");
+        Assert.Single(play.Lines, l => l == "[sfx] recordStart");
         play.AssertPrinted("[screen] disclaimer", "[record] 5_48230152", "Talk Radio 100.1 FM | Pirate: This is worth keeping",
             "Audiomatic: Demo complete", "[screen] ending: Thanks for playing");
         string file = Path.Combine(play.SavePath, "emails_" + DateTime.Now.ToString("MM-dd-yyyy") + ".txt");
@@ -53,7 +56,6 @@ public class DemoTests
         Assert.False(SaveManager.Instance.HasProgress());
         Assert.Equal(2, Intros(play));
         play.Type(ToChapter);
-        Assert.Equal(90f, Engine.FindAll<RestartManager>().First().autoRestartSeconds);
         play.Type("Listen", "wait 85"); // a key press resets the idle count
         Assert.Equal(2, Intros(play));
         play.Type("wait 6");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,11 +16,13 @@ public class InputTests
         Assert.True(UAP_AccessibilityManager.IsEnabled());
         play.AssertPrinted("[speech] New game");
         play.Type("DownArrow", "wait 1", "MenuManager.ShowSettings", "MenuStateMachine.Goto audio", "wait 1").AssertPrinted("[speech] Settings", "[speech] Closed captions, Not Checked");
-        play.Type("UICancel", "UICancel", "wait 1", "MainMenu.NewGame", "wait 1");
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find("screenreaderwarning").transform.Find("Text").gameObject);
-        play.Type("wait 1").AssertPrinted("[speech] OK", "[speech] With the screen reader on, some controls are single presses only.");
+        play.Type("UpArrow", "wait 1").AssertPrinted("[speech] Effects volume");
+        play.Type("UICancel", "UICancel", "wait 1", "MenuStateMachine.Goto credits", "wait 1").Type(MagicTap).Type("wait 1");
+        play.AssertPrinted("[speech] A radio game. Thanks for listening.", "[speech] Back");
+        Assert.EndsWith("[screen] main: New game | Settings | Start custom chapter | Quit", play.Lines.Last());
         play.Type("ChapterManager.StartChapter Chapter2Scene", "wait 6").Type(MagicTap).Type("wait 1");
         play.AssertPrinted("[speech] Chapter 2: Messages between stations.");
+        Assert.DoesNotContain(play.Lines, l => l.StartsWith("[error]"));
         Assert.True(TimeLoopManager.Instance.paused);
         play.Type(MagicTap).Type("wait 1");
         Assert.False(TimeLoopManager.Instance.paused);

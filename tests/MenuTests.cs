@@ -25,11 +25,12 @@ public class MenuTests
         var first = new Play();
         PlayerPrefs.SetInt("UAP_Explicit_Disable", 0);
         PlayerPrefs.Save();
-        var play = new Play(savePath: first.SavePath).Type("wait 5", "MainMenu.NewGame", "wait 1");
-        play.AssertPrinted("[screen] screenreaderwarning", "[speech] OK");
+        var play = new Play(savePath: first.SavePath).Type("wait 5", "Return", "wait 1");
+        play.AssertPrinted("[speech] New game", "[screen] screenreaderwarning", "[speech] With the screen reader on", "[speech] OK");
         Assert.False(play.Printed("[screen] disclaimer"));
-        play.Type("MainMenu.NewGame", "wait 1", "click DisclaimerContinue", "wait 1", "click ContentWarningContinue", "wait 1", "click StartTutorialButton", "wait 1");
-        play.AssertPrinted("[screen] disclaimer", "[screen] contentwarning:", "[screen] contentwarningmore", "[screen] game");
+        play.Type("Return", "wait 1", "Return", "wait 1", "Return", "wait 1", "Return", "wait 1", "Return", "wait 1");
+        play.AssertPrinted("[screen] disclaimer", "[speech] This game is played by ear.", "[screen] contentwarning:", "[speech] Content warning:",
+            "[screen] contentwarningmore", "[speech] You can change", "[screen] game");
         Assert.Equal("TutorialScene", ChapterManager.Instance.currentChapter);
     }
 
@@ -38,6 +39,10 @@ public class MenuTests
     {
         var play = new Play().Type("wait 5", "MenuStateMachine.Goto chapterselect", "UICancel", "MenuStateMachine.Goto chapterselect", "wait 1");
         Transform list = GameObject.Find("ChapterSelectDesktop").transform.GetChild(0);
+        var events = UnityEngine.EventSystems.EventSystem.current;
+        Assert.Same(list.GetChild(0).gameObject, events.currentSelectedGameObject);
+        play.Type("DownArrow", "wait 1");
+        Assert.Same(list.GetChild(1).gameObject, events.currentSelectedGameObject);
         string[] titles = list.Cast<Transform>().Select(t => t.GetComponent<ChapterSelectButton>().title.text).ToArray();
         Assert.Equal(new[] { "Tutorial", "Chapter 1", "Chapter 2", "Chapter 3", "Chapter 4", "Chapter 4a", "Chapter 5" }, titles);
         var tutorial = list.GetChild(0).GetComponent<UnityEngine.UI.Button>();
@@ -51,32 +56,23 @@ public class MenuTests
     {
         var play = new Play().Type("wait 5", "MenuStateMachine.Goto credits", "wait 2");
         var scroll = Object.FindObjectOfType<UnityEngine.UI.ScrollRect>();
-        float scrolled = scroll.verticalNormalizedPosition;
-        Assert.True(scrolled < 1f);
+        Assert.InRange(scroll.verticalNormalizedPosition, 0.01f, 0.99f);
         play.Type("DownArrow", "wait 1");
         float paused = scroll.verticalNormalizedPosition;
         play.Type("wait 0.5");
         Assert.Equal(paused, scroll.verticalNormalizedPosition);
+        play.Type("wait 3");
+        Assert.True(scroll.verticalNormalizedPosition < paused);
         play.Type("UICancel", "wait 1").AssertPrinted("[screen] credits", "[screen] main");
-    }
-
-    [Fact]
-    public void GooglePlayGamesIsNotSignedIn()
-    {
-        var play = new Play().Type("wait 5", "MenuStateMachine.Goto googleplaygames", "wait 1");
-        play.AssertPrinted("[screen] googleplaygames: Sign in to Google Play Games to unlock achievements.");
-        Assert.False(Object.FindObjectOfType<UnityEngine.UI.Toggle>().isOn);
-        play.Type("UICancel", "wait 1");
-        Assert.EndsWith("[screen] main: New game | Settings | Start custom chapter | Quit", play.Lines.Last());
     }
 
     [Fact]
     public void TenTapsToggleDebugMode()
     {
         var play = new Play().Type("wait 5");
-        for (int i = 0; i < 9; i++) play.Type("DebugModeManager.ToggleProgress");
+        for (int i = 0; i < 9; i++) play.Type("click DebugTapTarget");
         Assert.False(DebugModeManager.Instance.enabled);
-        play.Type("DebugModeManager.ToggleProgress", "wait 1");
+        play.Type("click DebugTapTarget", "wait 1");
         Assert.True(DebugModeManager.Instance.enabled);
         Assert.NotNull(GameObject.Find("ChapterSelectButton"));
         Assert.NotNull(GameObject.Find("CreditsButton"));

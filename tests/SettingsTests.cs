@@ -18,7 +18,8 @@ public class SettingsTests
         Assert.Equal("French", UAP_AccessibilityManager.Language);
         play.Type("quit");
 
-        var restarted = new Play(savePath: play.SavePath).Type("wait 5").AssertPrinted("[screen] main: Nouvelle partie");
+        var restarted = new Play(savePath: play.SavePath).Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto language", "wait 1",
+            "UICancel", "UICancel", "wait 1").AssertPrinted("[screen] main: Nouvelle partie", "[screen] language: Langue audio | English | Langue du texte | Français");
         Assert.Equal("Fr", LocalizationManager.Instance.CurrentTextLocale);
         Assert.True(LocalizationManager.Instance.closedCaptions);
         restarted.Type("SettingsMenu.SelectAudioLocale Fr", "ChapterManager.StartTutorial", "wait 1");
@@ -29,15 +30,18 @@ public class SettingsTests
     [Fact]
     public void ControlSchemeSwitchesTheLayoutAndRemapsChangeTheKey()
     {
-        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto controls", "wait 1",
-            "click Buttons", "wait 1");
-        Assert.True(GameObject.Find("ButtonsLayout") != null || DisplayManager.Instance.landscapeLayouts[1].gameObject.activeSelf);
-        Assert.Equal(ActionManager.ControlScheme.Buttons, ActionManager.Instance.currentControlScheme);
-        play.Type("click Physical", "wait 1", "MenuStateMachine.Goto controlsRemap", "wait 1", "click RemapRecord", "wait 1", "K", "wait 1");
+        string[] controls = { "MenuManager.ShowSettings", "MenuStateMachine.Goto controls", "wait 1" };
+        var play = new Play().Type("wait 5").Type(controls).Type("click Buttons", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1",
+            "ChapterManager.StartTutorial", "wait 3", "click recordButton", "wait 1");
+        Assert.True(DisplayManager.Instance.landscapeLayouts[1].gameObject.activeSelf);
+        play.AssertPrinted("[sfx] recordStart");
+        play.Type("Escape", "wait 1", "click QuitToMenuButton", "wait 1").Type(controls).Type("click Physical", "wait 1",
+            "MenuStateMachine.Goto controlsRemap", "wait 1", "click RemapRecord", "wait 1", "K", "wait 1");
         play.AssertPrinted("[screen] remap: Press a key for Record");
         play.Type("UICancel", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1", "ChapterManager.StartTutorial", "wait 3", "R", "wait 1");
-        Assert.False(play.Printed("[sfx] recordStart"));
-        play.Type("K", "wait 1").AssertPrinted("[sfx] recordStart");
+        Assert.Single(play.Lines, l => l == "[sfx] recordStart");
+        play.Type("K", "wait 1");
+        Assert.Equal(2, play.Lines.Count(l => l == "[sfx] recordStart"));
 
         new Play(savePath: play.SavePath).Type("wait 5");
         Assert.Equal(new[] { KeyCode.K }, Rewired.ReInput.mapping.KeysFor("Record").ToArray());

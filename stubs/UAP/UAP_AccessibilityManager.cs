@@ -3,19 +3,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class UAP_AccessibilityManager
 {
     const string ExplicitDisableKey = "UAP_Explicit_Disable";
     const float DoubleTapSeconds = 0.4f;
 
-    /// <summary>Whether buttons and toggles that can't be used are still read.</summary>
-    public static bool SpeakDisabledInteractables = true;
-
     static bool loaded;
     static bool enabled;
     static bool paused;
     static GameObject lastSelected;
+    static AccessibleUIGroupRoot lastRoot;
     static int lastTouchCount;
     static float lastTwoFingerTap = -1f;
     static readonly List<Action> pauseToggledCallbacks = new List<Action>();
@@ -51,10 +50,8 @@ public static class UAP_AccessibilityManager
         Load();
         PlayerPrefs.SetInt(ExplicitDisableKey, enable ? 0 : 1);
         if (enable == enabled) return;
-        if (!enable && readNotification) Say("Accessibility mode disabled");
         enabled = enable;
         lastSelected = null;
-        if (enable && readNotification) Say("Accessibility mode enabled");
     }
 
     /// <summary>While paused the reader doesn't follow the selection; on resuming it reads the current one.</summary>
@@ -74,7 +71,6 @@ public static class UAP_AccessibilityManager
     {
     }
 
-    /// <summary>Speech is printed as given, so the language changes nothing.</summary>
     /// <summary>The language the reader speaks in, as the game last set it.</summary>
     public static string Language { get; private set; } = "English";
 
@@ -89,9 +85,10 @@ public static class UAP_AccessibilityManager
         return key;
     }
 
+    /// <summary>Buttons and toggles that can't be used are still read.</summary>
     public static bool GetSpeakDisabledInteractables()
     {
-        return SpeakDisabledInteractables;
+        return true;
     }
 
     /// <summary>Speaks the text when the reader is enabled (also while paused).</summary>
@@ -107,11 +104,24 @@ public static class UAP_AccessibilityManager
         if (!IsActive()) return;
         EventSystem eventSystem = EventSystem.current;
         GameObject selected = eventSystem != null ? eventSystem.currentSelectedGameObject : null;
+        // A screen that closed is read again when it opens.
+        if (lastRoot != null && !lastRoot.gameObject.activeInHierarchy)
+        {
+            lastRoot = null;
+            lastSelected = null;
+        }
         if (selected == lastSelected) return;
+        UAP_BaseElement element = selected != null ? selected.GetComponent<UAP_BaseElement>() : null;
+        // An element is read once it shows and its text is there.
+        if (element != null && (!element.IsElementActive() || string.IsNullOrEmpty(element.GetText()))) return;
         lastSelected = selected;
-        if (selected == null) return;
-        UAP_BaseElement element = selected.GetComponent<UAP_BaseElement>();
-        if (element == null || !element.IsElementActive()) return;
+        if (element == null) return;
+        AccessibleUIGroupRoot root = selected.GetComponentInParent<AccessibleUIGroupRoot>();
+        if (root != lastRoot)
+        {
+            lastRoot = root;
+            if (root != null) root.ReadLabels();
+        }
         string value = element.GetCurrentValueAsText();
         Say(string.IsNullOrEmpty(value) ? element.GetText() : element.GetText() + ", " + value);
     }
@@ -145,9 +155,9 @@ public static class UAP_AccessibilityManager
         enabled = false;
         paused = false;
         lastSelected = null;
+        lastRoot = null;
         lastTouchCount = 0;
         lastTwoFingerTap = -1f;
-        SpeakDisabledInteractables = true;
         pauseToggledCallbacks.Clear();
     }
 }
@@ -157,7 +167,18 @@ public static class UAP_AudioQueue
     public enum EInterrupt { None, Elements, All }
 }
 
-public static class AccessibleUIGroupRoot
+/// <summary>A screen: when it opens, the reader reads its labels in order before its selected element.</summary>
+public class AccessibleUIGroupRoot : MonoBehaviour
 {
     public enum EUIElement { EUndefined, EButton, ELabel, EToggle }
+
+    /// <summary>Says the screen's own labels: not those of a control or of a screen inside it.</summary>
+    public void ReadLabels()
+    {
+        foreach (UAP_BaseElement label in gameObject.GetComponentsInChildren<UAP_BaseElement>())
+        {
+            if (label.m_Type != EUIElement.ELabel || label.gameObject.GetComponentInParent<AccessibleUIGroupRoot>() != this) continue;
+            if (label.gameObject.GetComponentInParent<Selectable>() == null && label.IsElementActive()) UAP_AccessibilityManager.Say(label.GetText());
+        }
+    }
 }

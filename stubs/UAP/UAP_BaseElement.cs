@@ -55,7 +55,7 @@ public class UAP_BaseElement : MonoBehaviour
     public virtual string GetText()
     {
         if (m_TryToReadLabel) AutoFillTextLabel();
-        return IsNameLocalizationKey() ? UAP_AccessibilityManager.Localize(m_Text) : m_Text;
+        return m_Text;
     }
 
     /// <summary>The element's value as spoken after its name ("Checked"); empty when it has none.</summary>

@@ -29,6 +29,15 @@ public class TutorialTests
     }
 
     [Fact]
+    public void TheGesturesSchemeGetsTheGesturesWording()
+    {
+        var play = new Play().Type("wait 5", "MenuManager.ShowSettings", "MenuStateMachine.Goto controls", "wait 1", "click Gestures",
+            "UICancel", "UICancel", "wait 1", "ChapterManager.StartTutorial", "waitfor Switch station now");
+        play.AssertPrinted("Guide: First, swipe left or right to switch station.");
+        Assert.False(play.Printed("press Tune Right"));
+    }
+
+    [Fact]
     public void ForwardOnSkipTutorialEndsIt()
     {
         var play = new Play().Type(Play.NewGame).Type("wait 4", "TuneRight", "waitfor skip the tutorial", "Forward", "wait 1");

@@ -15,7 +15,7 @@ public class LibraryTests
         Text text = new GameObject("text").AddComponent<Text>();
         text.alignment = TextAnchor.LowerRight;
         text.horizontalOverflow = HorizontalWrapMode.Overflow;
-        text.verticalOverflow = VerticalWrapMode.Overflow;
+        text.verticalOverflow = VerticalWrapMode.Truncate;
         text.fontStyle = FontStyle.BoldAndItalic;
         text.hideFlags = HideFlags.DontSave;
         var type = new ES2UserType_UnityEngineUIText();
@@ -24,7 +24,7 @@ public class LibraryTests
         stream.Position = 0;
         var copy = (Text)type.Read(new ES2Reader(stream));
         Assert.NotSame(text, copy);
-        Assert.Equal((TextAnchor.LowerRight, HorizontalWrapMode.Overflow, VerticalWrapMode.Overflow, FontStyle.BoldAndItalic, HideFlags.DontSave),
+        Assert.Equal((TextAnchor.LowerRight, HorizontalWrapMode.Overflow, VerticalWrapMode.Truncate, FontStyle.BoldAndItalic, HideFlags.DontSave),
             (copy.alignment, copy.horizontalOverflow, copy.verticalOverflow, copy.fontStyle, copy.hideFlags));
     }
 
@@ -41,15 +41,14 @@ public class LibraryTests
     {
         var play = new Play();
         var prefab = new GameObject("VideoSettings");
-        prefab.SetActive(false);
         prefab.AddComponent<UAP_Video_SettingsMenu>();
         var menu = new GameObject("VideoMenu").AddComponent<UAP_Video_MainMenu>();
         menu.m_SettingsMenu = prefab;
         menu.OnSettingsButtonPressed();
-        UAP_Video_SettingsMenu opened = Engine.FindAll<UAP_Video_SettingsMenu>().Last();
-        Assert.NotSame(prefab, opened.gameObject);
-        opened.OnCloseButtonPressed();
+        GameObject opened = Engine.FindAll<UAP_Video_SettingsMenu>().Single(m => m.gameObject != prefab).gameObject;
+        Assert.True(opened.activeInHierarchy);
+        opened.GetComponent<UAP_Video_SettingsMenu>().OnCloseButtonPressed();
         play.Type("wait 0.1");
-        Assert.Single(Engine.FindAll<UAP_Video_SettingsMenu>());
+        Assert.False(opened);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's event data and handler interfaces (UnityEngine.EventSystems): what the
-// event system hands to the UI components it selects, moves between, submits and points at.
+// event system hands to the UI components it moves between, submits and points at.
 namespace UnityEngine.EventSystems
 {
     public enum MoveDirection
@@ -23,7 +23,7 @@ namespace UnityEngine.EventSystems
         public GameObject selectedObject
         {
             get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
+            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
         }
     }
 
@@ -38,15 +38,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public InputButton button = InputButton.Left;
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
@@ -59,16 +50,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler
     {
         void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
-    {
-        void OnSelect(BaseEventData eventData);
-    }
-
-    public interface IDeselectHandler : IEventSystemHandler
-    {
-        void OnDeselect(BaseEventData eventData);
     }
 
     public interface IMoveHandler : IEventSystemHandler

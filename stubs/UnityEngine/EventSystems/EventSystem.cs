@@ -1,6 +1,6 @@
 // Stand-in for Unity's EventSystem (UnityEngine.EventSystems) together with the standalone input
-// module's keyboard part: it keeps the selected object, tells objects they are selected and
-// deselected, and each frame moves the selection with the arrow keys and submits with Return.
+// module's keyboard part: it keeps the selected object and each frame moves the selection with the
+// arrow keys and submits with Return.
 using System;
 using System.Collections.Generic;
 
@@ -25,33 +25,12 @@ namespace UnityEngine.EventSystems
 
         [field: NonSerialized] public GameObject currentSelectedGameObject { get; private set; }
 
-        /// <summary>True while a selection change is sending its select and deselect events.</summary>
-        [field: NonSerialized] public bool alreadySelecting { get; private set; }
+        /// <summary>Always false: selecting sends no events here, so no selection starts inside another.</summary>
+        public bool alreadySelecting { get { return false; } }
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            SetSelectedGameObject(selected, new BaseEventData(this));
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (alreadySelecting)
-            {
-                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
-                return;
-            }
-            alreadySelecting = true;
-            try
-            {
-                if (selected == currentSelectedGameObject) return;
-                Send<IDeselectHandler>(currentSelectedGameObject, h => h.OnDeselect(pointer));
-                currentSelectedGameObject = selected;
-                Send<ISelectHandler>(selected, h => h.OnSelect(pointer));
-            }
-            finally
-            {
-                alreadySelecting = false;
-            }
+            currentSelectedGameObject = selected;
         }
 
         protected virtual void OnEnable()

@@ -1,5 +1,5 @@
-// Stand-in for Unity UI's Button (UnityEngine.UI): raises onClick when clicked with the left
-// button or submitted, while it is active and interactable.
+// Stand-in for Unity UI's Button (UnityEngine.UI): raises onClick when clicked or submitted, while
+// it is active and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,7 +17,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
 

@@ -1,5 +1,4 @@
-// Stand-in for Unity's CanvasGroup (namespace UnityEngine, used by UI): group alpha and whether
-// the Selectables below it may be interacted with.
+// Stand-in for Unity's CanvasGroup (namespace UnityEngine, used by UI): group alpha.
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
@@ -12,10 +11,5 @@ namespace UnityEngine
             get { return m_Alpha; }
             set { m_Alpha = Mathf.Clamp01(value); }
         }
-
-        public bool interactable { get; set; } = true;
-
-        /// <summary>When set, groups further up do not affect the objects below this one.</summary>
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -12,18 +12,13 @@ namespace UnityEngine.UI
     {
         public enum Mode
         {
-            None = 0,
-            Horizontal = 1,
-            Vertical = 2,
-            Automatic = 3,
-            Explicit = 4
+            Automatic,
+            Explicit
         }
 
         public Mode mode;
         public Selectable selectOnUp;
         public Selectable selectOnDown;
-        public Selectable selectOnLeft;
-        public Selectable selectOnRight;
     }
 
     public class Selectable : UIBehaviour, IMoveHandler
@@ -46,25 +41,9 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>
-        /// The interactable flag, and no enabled CanvasGroup on this object or above it (up to one
-        /// that ignores parent groups) has interaction turned off.
-        /// </summary>
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                bool stop = false;
-                foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
-                {
-                    if (!group.enabled) continue;
-                    if (!group.interactable) return false;
-                    if (group.ignoreParentGroups) stop = true;
-                }
-                if (stop) break;
-            }
-            return true;
+            return m_Interactable;
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData)
@@ -96,28 +75,13 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Explicit mode reads the navigation fields. Automatic (or Horizontal/Vertical on their
-        /// axis) picks the nearest active, interactable Selectable in that direction, by the centres
-        /// of their rects.
+        /// Explicit mode reads the up and down fields (nothing links left or right). Automatic picks
+        /// the nearest active, interactable Selectable in that direction, by the centres of their rects.
         /// </summary>
         Selectable FindNeighbour(MoveDirection dir)
         {
-            Navigation nav = navigation;
-            Navigation.Mode mode = nav.mode;
-            if (mode == Navigation.Mode.Explicit)
-            {
-                switch (dir)
-                {
-                    case MoveDirection.Up: return nav.selectOnUp;
-                    case MoveDirection.Down: return nav.selectOnDown;
-                    case MoveDirection.Left: return nav.selectOnLeft;
-                    default: return nav.selectOnRight;
-                }
-            }
-            bool vertical = dir == MoveDirection.Up || dir == MoveDirection.Down;
-            if (mode == Navigation.Mode.None) return null;
-            if (mode == Navigation.Mode.Horizontal && vertical) return null;
-            if (mode == Navigation.Mode.Vertical && !vertical) return null;
+            if (navigation.mode == Navigation.Mode.Explicit)
+                return dir == MoveDirection.Up ? navigation.selectOnUp : dir == MoveDirection.Down ? navigation.selectOnDown : null;
 
             float dx = dir == MoveDirection.Left ? -1 : dir == MoveDirection.Right ? 1 : 0;
             float dy = dir == MoveDirection.Down ? -1 : dir == MoveDirection.Up ? 1 : 0;
@@ -127,7 +91,6 @@ namespace UnityEngine.UI
             foreach (Selectable other in Engine.FindAll<Selectable>().ToList())
             {
                 if (other == this || !other.IsActive() || !other.IsInteractable()) continue;
-                if (other.navigation.mode == Navigation.Mode.None) continue;
                 Vector2 to = Centre(other);
                 float vx = to.x - from.x, vy = to.y - from.y;
                 float along = vx * dx + vy * dy;

@@ -59,7 +59,7 @@ namespace UnityEngine.UI
         public virtual Selectable FindSelectableOnLeft() { return FindNeighbour(MoveDirection.Left); }
         public virtual Selectable FindSelectableOnRight() { return FindNeighbour(MoveDirection.Right); }
 
-        /// <summary>Moves the selection to the neighbour in that direction if it is active and interactable.</summary>
+        /// <summary>Moves the selection to the neighbour in that direction if it is active.</summary>
         public virtual void OnMove(AxisEventData eventData)
         {
             Selectable next = null;
@@ -70,7 +70,7 @@ namespace UnityEngine.UI
                 case MoveDirection.Left: next = FindSelectableOnLeft(); break;
                 case MoveDirection.Right: next = FindSelectableOnRight(); break;
             }
-            if (next != null && next.IsActive() && next.IsInteractable())
+            if (next != null && next.IsActive())
                 eventData.selectedObject = next.gameObject;
         }
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public abstract class ES3Type
@@ -101,18 +100,13 @@ public class ES3ArrayType : ES3Type
     }
 }
 
-/// <summary>
-/// A Dictionary&lt;K,V&gt; written as a JSON object: string keys as they are, other keys as their
-/// JSON text.
-/// </summary>
+/// <summary>A Dictionary&lt;string,V&gt; written as a JSON object.</summary>
 public class ES3DictionaryType : ES3Type
 {
-    public ES3Type keyType;
     public ES3Type valueType;
 
-    public ES3DictionaryType(Type dictionaryType, ES3Type keyType, ES3Type valueType) : base(dictionaryType)
+    public ES3DictionaryType(Type dictionaryType, ES3Type valueType) : base(dictionaryType)
     {
-        this.keyType = keyType;
         this.valueType = valueType;
     }
 
@@ -125,9 +119,7 @@ public class ES3DictionaryType : ES3Type
         var obj = new JObject();
         foreach (DictionaryEntry entry in (IDictionary)value)
         {
-            JToken key = keyType.Write(entry.Key);
-            string name = key.Type == JTokenType.String ? (string)key : key.ToString(Formatting.None);
-            obj[name] = valueType.Write(entry.Value);
+            obj[(string)entry.Key] = valueType.Write(entry.Value);
         }
         return obj;
     }
@@ -139,11 +131,9 @@ public class ES3DictionaryType : ES3Type
             return null;
         }
         var dictionary = (IDictionary)Activator.CreateInstance(type);
-        bool stringKeys = keyType.type == typeof(string);
         foreach (JProperty property in ((JObject)token).Properties())
         {
-            JToken key = stringKeys ? new JValue(property.Name) : JToken.Parse(property.Name);
-            dictionary[keyType.Read<object>(key)] = valueType.Read<object>(property.Value);
+            dictionary[property.Name] = valueType.Read<object>(property.Value);
         }
         return dictionary;
     }
@@ -339,8 +329,7 @@ static class ES3TypeMgr
         }
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
         {
-            Type[] args = type.GetGenericArguments();
-            return new ES3DictionaryType(type, Get(args[0]), Get(args[1]));
+            return new ES3DictionaryType(type, Get(type.GetGenericArguments()[1]));
         }
         if (type.IsPrimitive || type.IsEnum || type.IsAbstract || type.IsInterface || type == typeof(object)
             || typeof(UnityEngine.Object).IsAssignableFrom(type))

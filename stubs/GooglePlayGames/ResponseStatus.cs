@@ -1,12 +1,9 @@
-// Stand-in for Google Play Games' result codes: success is a positive value, failures are zero or negative.
+// Stand-in for Google Play Games' result codes: success is a positive value, a failure a negative one.
 namespace GooglePlayGames.BasicApi
 {
     public enum ResponseStatus
     {
         Success = 1,
-        Failed = 0,
-        NotAuthorized = -1,
-        Timeout = -2,
-        InternalError = -3
+        Timeout = -1
     }
 }

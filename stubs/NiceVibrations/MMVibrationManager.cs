@@ -1,7 +1,7 @@
 // Stand-in for Nice Vibrations (the haptics library): there is no vibration motor here, so the calls do nothing.
 namespace MoreMountains.NiceVibrations
 {
-    public enum HapticTypes { Selection, Success, Warning, Failure, LightImpact, MediumImpact, HeavyImpact }
+    public enum HapticTypes { Selection }
 
     public static class MMVibrationManager
     {

@@ -9,7 +9,7 @@ namespace Rewired
 {
     public enum InputActionType { Axis, Button }
     public enum Pole { Positive, Negative }
-    public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+    public enum ControllerType { Keyboard }
 
     public class InputAction
     {
@@ -86,9 +86,8 @@ namespace Rewired
             return (KeyCode)Enum.Parse(typeof(KeyCode), name);
         }
 
-        /// <summary>Every keyboard key, without None and the mouse buttons.</summary>
-        internal static readonly KeyCode[] KeyboardKeys = Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>()
-            .Where(k => k != KeyCode.None && !k.ToString().StartsWith("Mouse")).ToArray();
+        /// <summary>Every keyboard key, without None.</summary>
+        internal static readonly KeyCode[] KeyboardKeys = Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().Where(k => k != KeyCode.None).ToArray();
 
         static void OnPreUpdate()
         {
@@ -165,16 +164,16 @@ namespace Rewired
         }
 
         /// <summary>
-        /// The keys bound to the action in the keyboard maps right now (enabled or not), in map order,
-        /// for the given pole. Pressing the first one performs the action.
+        /// The keys bound to the action's positive pole in the keyboard maps right now (enabled or
+        /// not), in map order. Pressing the first one performs the action.
         /// </summary>
-        public List<KeyCode> KeysFor(string actionName, Pole pole = Pole.Positive)
+        public List<KeyCode> KeysFor(string actionName)
         {
             InputAction action = ReInput.FindAction(actionName);
             if (action == null) throw new ArgumentException("Unknown Rewired action: " + actionName);
             return ReInput.RequirePlayer().keyboard.maps
                 .SelectMany(m => m.AllMaps)
-                .Where(e => e.actionId == action.id && e.axisContribution == pole)
+                .Where(e => e.actionId == action.id && e.axisContribution == Pole.Positive)
                 .Select(e => e.keyCode)
                 .ToList();
         }

@@ -1,22 +1,15 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text/TextMeshProUGUI as UI graphics holding their text
-// and font style, the FontStyles flags, and TMP_InputField holding typed text.
+// and font style (normal or underlined), and TMP_InputField holding typed text.
 using System;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    [Flags]
     public enum FontStyles
     {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        Underline = 4,
-        LowerCase = 8,
-        UpperCase = 16,
-        SmallCaps = 32,
-        Strikethrough = 64
+        Normal,
+        Underline
     }
 
     public abstract class TMP_Text : Graphic

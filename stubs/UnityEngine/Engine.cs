@@ -78,7 +78,7 @@ namespace UnityEngine
                 Time.levelLoadTime = Time.time;
             }
             var entry = scenes.FirstOrDefault(s => s.name == name);
-            if (entry.build == null) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"); return; }
+            if (entry.build == null) { Debug.LogError("no scene " + name + " to load"); return; }
             int firstNew = objects.Count;
             loadingScene = name;
             Loading = true;
@@ -91,7 +91,7 @@ namespace UnityEngine
 
         static void UnloadSceneNow(string name)
         {
-            if (!loadedScenes.Remove(name)) { Debug.LogError("Scene to unload is invalid: " + name); return; }
+            if (!loadedScenes.Remove(name)) { Debug.LogError("no scene " + name + " to unload"); return; }
             foreach (GameObject g in objects.Where(o => o.sceneName == name && o.transform.parent == null && !o.destroyed).ToList()) DestroyNow(g);
         }
 

@@ -12,6 +12,7 @@ namespace UnityEngine.UI
     {
         public enum Mode
         {
+            None,
             Automatic,
             Explicit
         }
@@ -76,7 +77,8 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// Explicit mode reads the up and down fields (nothing links left or right). Automatic picks
-        /// the nearest active, interactable Selectable in that direction, by the centres of their rects.
+        /// the nearest active, interactable Selectable in that direction, by the centres of their
+        /// rects, leaving out those with no navigation.
         /// </summary>
         Selectable FindNeighbour(MoveDirection dir)
         {
@@ -91,6 +93,7 @@ namespace UnityEngine.UI
             foreach (Selectable other in Engine.FindAll<Selectable>().ToList())
             {
                 if (other == this || !other.IsActive() || !other.IsInteractable()) continue;
+                if (other.navigation.mode == Navigation.Mode.None) continue;
                 Vector2 to = Centre(other);
                 float vx = to.x - from.x, vy = to.y - from.y;
                 float along = vx * dx + vy * dy;

@@ -432,11 +432,12 @@ public static class MenuScene
         var group = Add<SelectionPopupGroup>("Selector", parent);
         group.radios = LocalizationManager.supportedLanguages.Select(l =>
         {
-            Button b = Button(l, group.transform, "language-" + l.ToLowerInvariant());
+            string key = "language-" + l.ToLowerInvariant();
+            Button b = Button(l, group.transform, key);
             // Each language's own name, the same in every locale, as the scene's labels hold it
             // before the popup first opens.
             TextMeshProUGUI label = b.GetComponentInChildren<TextMeshProUGUI>(true);
-            label.text = texts.GetLocalizedString("En", "language-" + l.ToLowerInvariant());
+            label.text = texts.GetLocalizedString("En", key);
             return new SelectionPopupGroup.Radio { name = l, button = b, label = label };
         }).ToArray();
         return group;

@@ -31,12 +31,12 @@ public static class ES3
     {
         if (!File.Exists(FilePath))
         {
-            throw new FileNotFoundException("File \"" + FilePath + "\" could not be found.", FilePath);
+            throw new FileNotFoundException("No save file at " + FilePath, FilePath);
         }
         JToken token;
         if (!ReadFile().TryGetValue(key, out token))
         {
-            throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + FilePath + "\".");
+            throw new KeyNotFoundException("No saved key " + key + " in " + FilePath);
         }
         return (T)ES3TypeMgr.Get(typeof(T)).Read<T>(token);
     }

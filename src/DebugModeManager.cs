@@ -60,7 +60,7 @@ public class DebugModeManager : MonoBehaviour
         }
         // A replay shows the id from the station's replay cache instead of the replay sequence's
         // own id.
-        string seq = c == null ? string.Empty : c.isReplay ? s.replayCache.sequence_id : c.id;
+        string seq = c == null ? string.Empty : c.isReplay && s != null ? s.replayCache.sequence_id : c.id;
 
         return "Sequence " + seq + (c != null && c.isReplay ? " (REPLAY)" : string.Empty) + (s == null ? string.Empty : "\nStation " + s.id) ;
     }

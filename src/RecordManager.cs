@@ -201,7 +201,8 @@ public class RecordManager : MonoBehaviour
         {
             return;
         }
-        // Same shortcut as StopRecordImmediate; the clip's audio source is not stopped here.
+        // Same shortcut as StopRecordImmediate.
+        recordAudioSource.Stop();
         if (listeningStopTimeout != null)
         {
             ListeningStop();

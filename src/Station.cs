@@ -272,8 +272,8 @@ public class Station : MonoBehaviour {
     previousSequence = null;
     currentSequence = SequenceManager.Instance.Get(starterId);
     interruptions.Clear();
-    UpdateAudioVoice();
     EnterSequence(false);
+    UpdateAudioVoice();
   }
 
   // Packaged in a method because we should update every time
@@ -307,6 +307,7 @@ public class Station : MonoBehaviour {
 
     if(currentSequence == null) {
       Debug.LogError("Starter for " + id + ": " + starterId + " could not be found!");
+      return;
     }
 
     UpdateAudioVoice();

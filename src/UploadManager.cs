@@ -11,6 +11,7 @@ public class UploadManager : MonoBehaviour {
     private static UploadManager instance;
 
     private Upload currentPendingUpload;
+    private Station pendingUploadStation;
     private Timeout uploadingDoneTimeout;
 
     [HideInInspector]
@@ -41,6 +42,7 @@ public class UploadManager : MonoBehaviour {
     }
 
     public void Init() {
+        if(pendingUploadStation != null) pendingUploadStation.OnEnter.RemoveListener(LaunchPendingUpload);
         paused = false;
         isUploading = false;
         currentPendingUpload = null;
@@ -87,6 +89,7 @@ public class UploadManager : MonoBehaviour {
         if(timeRemaining <= 1f) {
             Debug.Log("timeRemaining is too short! => upload pending");
             TunerManager.Instance.currentStation.OnEnter.AddListener(LaunchPendingUpload);
+            pendingUploadStation = station;
         } else {
             StartUploading(timeRemaining);
             uploads.Add(currentPendingUpload);
@@ -130,6 +133,7 @@ public class UploadManager : MonoBehaviour {
             return;
         }
 
+        if(pendingUploadStation != null) pendingUploadStation.OnEnter.RemoveListener(LaunchPendingUpload);
         UploadingDone();
     }
 

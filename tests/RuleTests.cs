@@ -51,6 +51,17 @@ public class RuleTests
     }
 
     [Fact]
+    public void AnUploadPendingWhenTheChapterIsQuitIsDropped()
+    {
+        var play = Chapter2().Type("waitfor Tip: record", "Record", "wait 7", "waitfor Static hisses", "wait 4.6", "Upload", "Pause", "wait 1",
+            "click QuitToMenuButton", "wait 1").AssertPrinted("upload pending");
+        int quit = play.Lines.Count;
+        play.Type("ChapterManager.StartChapter Chapter2Scene", "wait 12");
+        Assert.Empty(UploadManager.Instance.uploads);
+        Assert.DoesNotContain(play.Lines.Skip(quit), l => l.Contains("uploadComplete") || l.StartsWith("[exception]"));
+    }
+
+    [Fact]
     public void TuningMovesBetweenStopsWithNoiseOnTheWayAndWraps()
     {
         var play = Chapter2().Type("TuneRight", "wait 0.1");

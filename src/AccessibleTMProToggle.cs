@@ -200,7 +200,7 @@ public class AccessibleTMProToggle : UAP_BaseElement
 
 		//Try to find "Label" as a child
 		Transform tr = gameObject.transform.Find("Label");
-		if (tr != null) 
+		if (success == false && tr != null) 
 		{
 			TextMeshProUGUI text = tr.gameObject.GetComponent<TextMeshProUGUI>();
 			if (text != null)

@@ -143,6 +143,10 @@ public class ActionManager : MonoBehaviour
             {
                 ForwardAction();
             }
+            if (player.GetButtonDown("Rewind") && ActionEnabled(ActionType.Rewind))
+            {
+                RewindAction();
+            }
             if (player.GetButtonDown("Record") && ActionEnabled(ActionType.Record))
             {
                 RecordAction();

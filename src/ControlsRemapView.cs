@@ -26,7 +26,7 @@ public class ControlsRemapView : MonoBehaviour
     public void Awake()
     {
         // Set up event handlers to catch the rewired input 
-        InputMapper.Default.InputMappedEvent += OnInputMapped;
+        InputMapper.Default.StoppedEvent += OnInputMapped;
     }
 
     public void Init()
@@ -150,6 +150,7 @@ public class ControlsRemapView : MonoBehaviour
         InputMapper.Context mappingContext = new InputMapper.Context();
         mappingContext.actionId = action.id;
         mappingContext.controllerMap = map;
+        mappingContext.actionRange = entry.direction == Pole.Positive ? AxisRange.Positive : AxisRange.Negative;
         // Old bindings for this action and pole are deleted before listening, so the new input
         // replaces them instead of adding to them.
         ClearElementMap(map, action, entry);
@@ -164,7 +165,7 @@ public class ControlsRemapView : MonoBehaviour
         EventSystem.current.sendNavigationEvents = false;
     }
 
-    public void OnInputMapped(InputMapper.InputMappedEventData data)
+    public void OnInputMapped(InputMapper.StoppedEventData data)
     {
         Debug.Log("InputMapped");
         remapPopup.SetActive(false);

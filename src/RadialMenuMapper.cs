@@ -134,11 +134,12 @@ public class RadialMenuMapper : MonoBehaviour
     {
 
         // A quick release following a quick tap makes this press a double tap; it dispatches area
-        // 4 without resetting the drag state.
+        // 4 (or cancels when its action is disabled) without resetting the drag state.
         if (Time.realtimeSinceStartup - lastRelease < doubleTapDelay && lastRelease - lastPress < doubleTapDelay)
         {
             MMVibrationManager.Haptic(HapticTypes.Selection);
-            Dispatch(4);
+            if (CheckActionEnabledForArea(4)) Dispatch(4);
+            else SFXManager.Instance.Play("cancel");
         }
         else
         {

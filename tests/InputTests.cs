@@ -37,7 +37,11 @@ public class InputTests
         play.AssertPrinted("[sfx] gestureRecord", "[sfx] recordStart");
         play.Type("wait 8", "press 500 500", "wait 1.2", "release 500 500", "wait 1").AssertPrinted("[sfx] listenStart");
         play.Type("wait 8", "press 500 500", "release 500 500", "press 500 500", "release 500 500", "wait 1").AssertPrinted("[sfx] forward");
-        play.Type("ActionManager.DisableAction Upload", "press 500 500", "move 500 700", "release 500 700", "wait 1").AssertPrinted("[sfx] cancel");
+        play.Type("ActionManager.DisableAction Forward", "press 500 500", "release 500 500", "press 500 500", "release 500 500", "wait 1");
+        Assert.Single(play.Lines, l => l == "[sfx] forward");
+        Assert.Single(play.Lines, l => l == "[sfx] cancel");
+        play.Type("ActionManager.DisableAction Upload", "press 500 500", "move 500 700", "release 500 700", "wait 1");
+        Assert.Equal(2, play.Lines.Count(l => l == "[sfx] cancel"));
         Assert.False(play.Printed("[sfx] uploadStart"));
     }
 }

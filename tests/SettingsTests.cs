@@ -38,6 +38,9 @@ public class SettingsTests
         play.Type("Escape", "wait 1", "click QuitToMenuButton", "wait 1").Type(controls).Type("click Physical", "wait 1",
             "MenuStateMachine.Goto controlsRemap", "wait 1", "click RemapRecord", "wait 1", "K", "wait 1");
         play.AssertPrinted("[screen] remap: Press a key for Record");
+        play.Type("click RemapUpload", "wait 6");
+        Assert.False(Object.FindObjectOfType<ControlsRemapView>().remapPopup.activeSelf);
+        Assert.True(UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents);
         play.Type("UICancel", "wait 1", "UICancel", "wait 1", "UICancel", "wait 1", "ChapterManager.StartTutorial", "wait 3", "R", "wait 1");
         Assert.Single(play.Lines, l => l == "[sfx] recordStart");
         play.Type("K", "wait 1");

@@ -1,4 +1,4 @@
-// Stand-in for Rewired's InputMapper: after Start, the next keyboard key that goes down is bound to the action in the given map.
+// Stand-in for Rewired's InputMapper: after Start, the next keyboard key that goes down is bound to the action in the given map; with no key within the timeout it stops.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -7,24 +7,26 @@ namespace Rewired
 {
     public class InputMapper
     {
+        /// <summary>Seconds to wait for a key, as the library's default options.</summary>
+        const float TimeoutSeconds = 5f;
+
         public static InputMapper Default { get; internal set; } = new InputMapper();
 
-        public event Action<InputMappedEventData> InputMappedEvent;
+        /// <summary>Raised whenever listening ends: after a binding, or on the timeout.</summary>
+        public event Action<StoppedEventData> StoppedEvent;
 
         Context context;
-        Pole pole;
         int startFrame;
+        float startTime;
         KeyCode consumedKey = KeyCode.None;
         int consumedFrame = -1;
 
-        /// <summary>Listens from the next frame on; an axis action takes the pole of its last deleted binding, else Positive.</summary>
+        /// <summary>Listens from the next frame on.</summary>
         public void Start(Context mappingContext)
         {
             context = mappingContext;
-            ControllerMap map = mappingContext.controllerMap;
-            pole = map.deletedPoles.TryGetValue(mappingContext.actionId, out Pole deleted) ? deleted : Pole.Positive;
-            map.deletedPoles.Clear();
             startFrame = Time.frameCount;
+            startTime = Time.realtimeSinceStartup;
         }
 
         /// <summary>True for the key that was just bound, during the frame it went down.</summary>
@@ -37,12 +39,21 @@ namespace Rewired
         {
             if (context == null || Time.frameCount <= startFrame) return;
             KeyCode key = ReInput.KeyboardKeys.FirstOrDefault(Input.GetKeyDown);
-            if (key == KeyCode.None) return;
-            context.controllerMap.Add(context.actionId, pole, key);
-            context = null;
+            if (key == KeyCode.None)
+            {
+                if (Time.realtimeSinceStartup - startTime >= TimeoutSeconds) Stop();
+                return;
+            }
+            context.controllerMap.Add(context.actionId, context.actionRange == AxisRange.Negative ? Pole.Negative : Pole.Positive, key);
             consumedKey = key;
             consumedFrame = Time.frameCount;
-            try { InputMappedEvent?.Invoke(new InputMappedEventData()); }
+            Stop();
+        }
+
+        void Stop()
+        {
+            context = null;
+            try { StoppedEvent?.Invoke(new StoppedEventData()); }
             catch (Exception e) { Debug.LogException(e); }
         }
 
@@ -50,9 +61,10 @@ namespace Rewired
         {
             public int actionId;
             public ControllerMap controllerMap;
+            public AxisRange actionRange;
         }
 
-        public class InputMappedEventData
+        public class StoppedEventData
         {
         }
     }

@@ -141,8 +141,6 @@ namespace Rewired
         public readonly string layoutName;
         public bool enabled;
         public readonly List<ActionElementMap> AllMaps = new List<ActionElementMap>();
-        /// <summary>The pole of the last binding deleted for each action id, for the InputMapper.</summary>
-        internal readonly Dictionary<int, Pole> deletedPoles = new Dictionary<int, Pole>();
 
         internal ControllerMap(Controller controller, string categoryName, string layoutName)
         {
@@ -158,7 +156,6 @@ namespace Rewired
             ActionElementMap e = AllMaps.FirstOrDefault(m => m.id == elementMapId);
             if (e == null) return false;
             AllMaps.Remove(e);
-            deletedPoles[e.actionId] = e.axisContribution;
             return true;
         }
 

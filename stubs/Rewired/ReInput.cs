@@ -9,6 +9,7 @@ namespace Rewired
 {
     public enum InputActionType { Axis, Button }
     public enum Pole { Positive, Negative }
+    public enum AxisRange { Full, Positive, Negative }
     public enum ControllerType { Keyboard }
 
     public class InputAction

@@ -16,6 +16,7 @@ public class FakeBarVisualizerMaterialModifier : UIMaterialModifier
     /// </summary>
     float Animation_Start_Time = -9999;
     public float Animation_Duration = 2;
+    Material tempMaterial;
 
     [Button]
     public void ResetAnimation()
@@ -36,8 +37,9 @@ public class FakeBarVisualizerMaterialModifier : UIMaterialModifier
     public override Material GetModifiedMaterial(Material material)
     {
         // create a temp material before setting properties, this way
-        // the original material won't be modified
-        Material tempMaterial = Instantiate(material);
+        // the original material won't be modified; the previous one is destroyed
+        if (tempMaterial != null) DestroyImmediate(tempMaterial);
+        tempMaterial = Instantiate(material);
         tempMaterial.SetFloat("_Bar_Count", Bar_Count);
         tempMaterial.SetTexture("_Bar_Texture", Bar_Texture);
         tempMaterial.SetTexture("_Animation_Gradient", Animation_Gradient);

@@ -139,8 +139,9 @@ public class LocalizationManager : MonoBehaviour
         PlayerPrefs.Save();
         UAP_AccessibilityManager.SetLanguage(LocaleToLanguage(CurrentTextLocale));
 
-        // Text components registered with this manager redraw at once; others only pick up the new
-        // locale the next time they fetch text.
+        // Text components registered with this manager redraw at once, once destroyed ones are
+        // dropped; others only pick up the new locale the next time they fetch text.
+        registeredTextComponents.RemoveAll(t => t == null);
         foreach (InterfaceText t in registeredTextComponents)
         {
             t.RefreshText();

@@ -23,6 +23,7 @@ public class MenuManager : MonoBehaviour
     private Player player;
     private Timeout accessibilityModeChangeButtonTimeout;
     public AudioSource ambientSource;
+    private Tween ambientPauseSequence;
     private bool resumeAccessibilityPlugin;
     private bool gameRunning = false;
     private bool gamePaused = false;
@@ -69,6 +70,12 @@ public class MenuManager : MonoBehaviour
         // Holding the accessibility button for five seconds toggles accessibility mode.
         accessibilityModeChangeButtonTimeout = new Timeout(AccessibilityModeChangedButtonHandler, 5.0f);
 
+    }
+
+    void OnDestroy()
+    {
+        UAP_AccessibilityManager.UnregisterOnPauseToggledCallback(MagicGestureHandler);
+        UAP_AccessibilityManager.UnregisterAccessibilityModeChangeCallback(AccessibilityModeChangedHandler);
     }
 
     void EnableInGameMapper()
@@ -205,6 +212,8 @@ public class MenuManager : MonoBehaviour
         gameCanvas.SetActive(false);
         mainMenuCanvas.SetActive(true);
         mainMenuCanvas.GetComponent<MainMenu>().LaunchEndingCredits();
+        DisableInGameMapper();
+        UAP_AccessibilityManager.PauseAccessibility(!resumeAccessibilityPlugin);
         gameRunning = false;
         gamePaused = false;
     }
@@ -251,6 +260,7 @@ public class MenuManager : MonoBehaviour
         }else{
             SFXManager.Instance.UnPause("menuAmbientLoop");
         }
+        if (ambientPauseSequence != null) ambientPauseSequence.Kill();
         ambientSource.DOFade(1.0f,fadeDuration);
     }
 
@@ -259,9 +269,9 @@ public class MenuManager : MonoBehaviour
         if( ambientSource == null){
             ambientSource = SFXManager.Instance.GetCurrentSource("menuAmbientLoop");
         }
-        // The source is paused only when the fade ends, so a quick resume during the fade may be
-        // paused again once the fade completes.
+        // The source is paused only when the fade ends; a resume during the fade kills it first.
         var sequence = DOTween.Sequence();
+        ambientPauseSequence = sequence;
         sequence.Append(ambientSource.DOFade(0f,fadeDuration));
         sequence.AppendCallback(()=>{SFXManager.Instance.Pause("menuAmbientLoop");});
     }

@@ -69,11 +69,11 @@ public class SFXManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Calling this twice before Stop overwrites currentSource, so the first looping source can no
-    /// longer be stopped through this name.
+    /// Calling this twice before Stop stops the first looping source before starting the new one.
     /// </summary>
     public void PlayLooping(string name) {
         if(soundEffectsDictionary.TryGetValue(name, out SoundEffect sfx)) {
+            Stop(name);
             AudioSource sfxSource = SpawnSource(true);
             sfx.currentSource = sfxSource;
             soundEffectsDictionary[name] = sfx; // update struct in dictionary
@@ -112,7 +112,8 @@ public class SFXManager : MonoBehaviour {
         if(soundEffectsDictionary.TryGetValue(name, out SoundEffect sfx)) {
             if(sfx.currentSource != null) {
                 sfx.currentSource.Stop();
-                audioSourcesPool.Unspawn(sfx.currentSource.gameObject);
+                // A one-shot source goes back to the pool when its Free coroutine ends.
+                if(sfx.currentSource.loop) audioSourcesPool.Unspawn(sfx.currentSource.gameObject);
                 sfx.currentSource = null;
                 soundEffectsDictionary[name] = sfx; // update struct in dictionary
             }
@@ -157,9 +158,9 @@ public class SFXManager : MonoBehaviour {
             sfx.currentSource.volume = sfx.volume;
             sfx.currentSource.PlayScheduled(startTime);
             // Looping scheduled sources are never freed here and need Stop; the free delay counts
-            // from now, not from startTime.
+            // from startTime.
             if(!looping) {
-                StartCoroutine(Free(sfx.clip.length, sfx.currentSource.gameObject));
+                StartCoroutine(Free(Mathf.Max(0f, (float)(startTime - AudioSettings.dspTime)) + sfx.clip.length, sfx.currentSource.gameObject));
             }
         } else {
             Debug.LogError("Sound effect " + name + " is missing !");

@@ -26,6 +26,11 @@ public class ScrollingCredits : MonoBehaviour {
         UAP_AccessibilityManager.RegisterOnPauseToggledCallback(MagicGestureHandler);
     }
 
+    void OnDestroy()
+    {
+        UAP_AccessibilityManager.UnregisterOnPauseToggledCallback(MagicGestureHandler);
+    }
+
     /// <summary>
     /// Auto-scrolls down and yields to the user on any manual input, resuming after a pause.
     /// </summary>
@@ -84,7 +89,8 @@ public class ScrollingCredits : MonoBehaviour {
 
     public void MagicGestureHandler()
     {
-        // Registered for good in Start, so it acts only while the credits are open.
+        // Registered from Start until destroyed, also while closed, so it acts only while the credits
+        // are open.
         if (!isActiveAndEnabled)
         {
             return;

@@ -52,6 +52,8 @@ public class SelectableHighlightManager : MonoBehaviour
             RectTransform targetRT = target.GetComponent<RectTransform>();
             if (targetRT != null)
             {
+                // The frame goes when a target carrying it is destroyed, so a new one is made.
+                if (frame == null) frame = GameObject.Instantiate(frameTemplate).transform as RectTransform;
                 frame.gameObject.SetActive(true);
                 // Reparenting with worldPositionStays false places the frame in the target's local
                 // space, so it fits the target's rect.

@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>Chapter 5 played to each ending: the upload to the pirate station picks stay or leave.</summary>
 public class Chapter5Tests
 {
-    static Play Ending(string tune, string achievement, string back, string ending)
+    static Play Ending(string tune, string achievement, string back, string ending, string reader = "wait 0")
     {
-        var play = new Play().Type("wait 5", "ChapterManager.StartChapter Chapter5Scene", "waitfor You found us", tune,
+        var play = new Play().Type("wait 5", reader, "ChapterManager.StartChapter Chapter5Scene", "waitfor You found us", tune,
             "waitfor " + achievement, "Record", "wait 6", back, "wait 1", "Upload", "waitfor chapter5" + ending, "wait 8");
         // The exit of the ending sequence paused the clock and opened the outro.
         Assert.False(TimeLoopManager.Instance.running);
@@ -24,8 +24,10 @@ public class Chapter5Tests
     [Fact]
     public void UploadingTheResistanceSignalStays()
     {
-        var play = Ending("TuneRight", "chapter5resistance", "TuneLeft", "stay");
+        var play = Ending("TuneRight", "chapter5resistance", "TuneLeft", "stay", "hold AccessibilityModeChange 5.1");
         play.AssertPrinted("[record] 6_93759854", "Then we stay.");
+        // The ending left play for the menus, so the reader reads them again.
+        Assert.True(UAP_AccessibilityManager.IsActive());
     }
 
     [Fact]

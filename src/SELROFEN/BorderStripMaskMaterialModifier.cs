@@ -45,6 +45,8 @@ namespace SELROFEN
 		public Color Outline2_Color;
 		public float Tip_Position;
 		
+		private Material mat;
+		
 		private void Start()
 		{
 		}
@@ -52,8 +54,9 @@ namespace SELROFEN
 		public override Material GetModifiedMaterial(Material material)
 		{
 			// Settings go on a copy, so the source material, which other graphics may share, keeps
-			// its values.
-			Material mat = Instantiate(material);
+			// its values; the previous copy is destroyed so rebuilds don't pile up.
+			if (mat != null) DestroyImmediate(mat);
+			mat = Instantiate(material);
 			mat.SetVector("_Border_Width", Border_Width);
 			mat.SetFloat("_Animation_Speed", Animation_Speed);
 			// The first and fourth components are negated, the others passed unchanged: the

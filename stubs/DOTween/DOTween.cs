@@ -104,6 +104,12 @@ namespace DG.Tweening
             started = false;
         }
 
+        /// <summary>Stops the tween where it is; it is dropped on the next tick.</summary>
+        public void Kill()
+        {
+            killed = true;
+        }
+
         protected abstract void Begin();
         protected abstract float Advance(float dt);
     }

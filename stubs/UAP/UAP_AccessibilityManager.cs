@@ -66,8 +66,17 @@ public static class UAP_AccessibilityManager
         pauseToggledCallbacks.Add(callback);
     }
 
+    public static void UnregisterOnPauseToggledCallback(Action callback)
+    {
+        pauseToggledCallbacks.Remove(callback);
+    }
+
     /// <summary>Only EnableAccessibility changes the mode here, and it calls no callbacks.</summary>
     public static void RegisterAccessibilityModeChangeCallback(Action<bool> callback)
+    {
+    }
+
+    public static void UnregisterAccessibilityModeChangeCallback(Action<bool> callback)
     {
     }
 

@@ -74,8 +74,8 @@ public static class ConditionManager
             case "variable":
                 return 100;
             case "sequenceSent":
-                var Cond = (ConditionValueFactor)subTree;
-                if (Cond.args[0] == "*") return 0;
+                var sentCond = (ConditionValueFactor)subTree;
+                if (sentCond.args[0] == "*") return 0;
                 else return 100;
             case "sequenceSentTitled":
                 return 50;

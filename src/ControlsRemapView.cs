@@ -67,7 +67,7 @@ public class ControlsRemapView : MonoBehaviour
             InputAction action = ReInput.mapping.GetAction(entry.rewiredActionId);
 
             // Find the buttons and populate the bindings
-            System.Collections.Generic.List<string> Bindings = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> bindings = new System.Collections.Generic.List<string>();
 
             // Loop through and get all the bindings (ActionElementMaps) for the UI Nav actions.
             foreach (ActionElementMap aem in map.AllMaps)
@@ -77,7 +77,7 @@ public class ControlsRemapView : MonoBehaviour
                 // menu rows filter by pole only there. Other controllers list every element bound
                 // to the axis.
                 if ((action.type == InputActionType.Axis && map.controllerType == ControllerType.Keyboard) && entry.direction != aem.axisContribution) continue;
-                Bindings.Add(aem.elementIdentifierName);
+                bindings.Add(aem.elementIdentifierName);
             }
             string label = action.descriptiveName;
             // Axis rows use the pole-specific name, so a Positive row shows the action's positive
@@ -85,7 +85,7 @@ public class ControlsRemapView : MonoBehaviour
             if (action.type == InputActionType.Axis) label = entry.direction == Pole.Positive ? action.positiveDescriptiveName : action.negativeDescriptiveName;
 
             // This is an empty string when nothing is bound.
-            string binding = string.Join(", ", Bindings.ToArray());
+            string binding = string.Join(", ", bindings.ToArray());
             entry.Init(label, binding);
         }
     }
@@ -101,7 +101,7 @@ public class ControlsRemapView : MonoBehaviour
             InputAction action = ReInput.mapping.GetAction(entry.rewiredActionId);
 
             // Find the buttons and populate the bindings
-            System.Collections.Generic.List<string> Bindings = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> bindings = new System.Collections.Generic.List<string>();
 
             // Loop through and get all the bindings (ActionElementMaps) for the in-game actions.
             foreach (ActionElementMap aem in inGameMap.AllMaps)
@@ -110,14 +110,14 @@ public class ControlsRemapView : MonoBehaviour
                 // In-game rows always filter by pole, so the positive and negative rows of one
                 // axis each show only their own half.
                 if (action.type == InputActionType.Axis && entry.direction != aem.axisContribution) continue;
-                Bindings.Add(aem.elementIdentifierName);
+                bindings.Add(aem.elementIdentifierName);
             }
 
             // Change the label and binding label
             string label = action.descriptiveName;
             if (action.type == InputActionType.Axis) label = entry.direction == Pole.Positive ? action.positiveDescriptiveName : action.negativeDescriptiveName;
 
-            string binding = string.Join(", ", Bindings.ToArray());
+            string binding = string.Join(", ", bindings.ToArray());
             entry.Init(label, binding);
 
             // This runs again after every mapping, so old listeners are removed first. That keeps

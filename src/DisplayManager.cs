@@ -219,18 +219,18 @@ public class DisplayManager : MonoBehaviour
             // Three phases of the loop timeout value. Up to 3.83 the bubble fades toward white.
             // From 3.83 to 4.83 the fourth argument drops from 1 to 0. After that the fifth
             // argument falls from 1 to 0 by 6.0, since 4.83 + 1.17 = 6.0.
-            var df = TimeLoopManager.Instance.loopTimeout.GetCurrentValue();
-            if (df <= 3.83f)
+            var elapsed = TimeLoopManager.Instance.loopTimeout.GetCurrentValue();
+            if (elapsed <= 3.83f)
             {
-                currentLayout.ApplyStyleForTimeloop(Color.Lerp(bubbleStyle.Background_Color, Color.white, Mathf.Clamp(df * 0.5f, 0, 1)), timeloopOutlineColor, 20f, 1, Mathf.Clamp(df * 0.5f, 0, 1));
+                currentLayout.ApplyStyleForTimeloop(Color.Lerp(bubbleStyle.Background_Color, Color.white, Mathf.Clamp(elapsed * 0.5f, 0, 1)), timeloopOutlineColor, 20f, 1, Mathf.Clamp(elapsed * 0.5f, 0, 1));
             }
-            else if (df <= 4.83f)
+            else if (elapsed <= 4.83f)
             {
-                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 1 - Mathf.Clamp((df - 3.83f), 0, 1), 1);
+                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 1 - Mathf.Clamp((elapsed - 3.83f), 0, 1), 1);
             }
             else
             {
-                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 0, 1 -Mathf.Clamp((df - 4.83f) / 1.1700001f, 0, 1));
+                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 0, 1 -Mathf.Clamp((elapsed - 4.83f) / 1.1700001f, 0, 1));
             }
         }
         else

@@ -119,10 +119,10 @@ public class PauseMenu : MonoBehaviour
 
             List<string> keyNames = new List<string>();
 
-            foreach (ActionElementMap map1 in map.AllMaps)
+            foreach (ActionElementMap elementMap in map.AllMaps)
             {
 
-                if (map1.actionId != action.id)
+                if (elementMap.actionId != action.id)
                 {
                     continue;
                 }
@@ -131,13 +131,13 @@ public class PauseMenu : MonoBehaviour
                 // are listed, so up and down get separate rows.
                 if (action.type == InputActionType.Axis)
                 {
-                    if (map1.axisContribution != keyBinding.direction)
+                    if (elementMap.axisContribution != keyBinding.direction)
                     {
                         continue;
                     }
                 }
 
-                keyNames.Add(map1.elementIdentifierName);
+                keyNames.Add(elementMap.elementIdentifierName);
 
             }
 

@@ -26,8 +26,8 @@ public class RainbowTinter : MonoBehaviour {
     public static Color Rainbow(float progress)
     {
         // Abs keeps the hue in [0,1) for negative progress, e.g. -0.25 % 1 = -0.25 → 0.25.
-        float div = Mathf.Abs(progress % 1.0f);
-        return Color.HSVToRGB(div, 1.0f, 1.0f);
+        float hue = Mathf.Abs(progress % 1.0f);
+        return Color.HSVToRGB(hue, 1.0f, 1.0f);
     }
 
 }

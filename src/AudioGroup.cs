@@ -119,8 +119,7 @@ public class AudioGroup : MonoBehaviour
 		// Stays silent while hidden, even when no lock is held.
 		if(hearable==false){return;}
 		if(source.clip==null){return;}
-		List<string> sL=GetSourceLocks(type);
-		if(sL.Count>0){return;}
+		if(GetSourceLocks(type).Count>0){return;}
 		// Repeat wraps the offset into the clip, e.g. offset 130 on a 60 s clip starts at 10 s;
 		// negative offsets wrap from the end.
 		source.time=Mathf.Repeat(offset,source.clip.length);

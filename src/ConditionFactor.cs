@@ -16,7 +16,7 @@ public class ConditionFactor {
     /// needs a "not" key, because casting a missing token to bool throws.
     /// </summary>
     public static ConditionFactor Deserialize(JObject jObject) {
-        var type = ((string)jObject.GetValue("type"));
+        var type = (string)jObject.GetValue("type");
         if(type == null) return new ConditionFactor("auto");
         else if(type == "and" || type == "or") return new ConditionLogicFactor(type, jObject);
         else return new ConditionValueFactor(type, (bool)jObject.GetValue("not"));

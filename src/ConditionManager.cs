@@ -47,7 +47,7 @@ public static class ConditionManager
                         candidateUpload.consumed = true;
                         SaveManager.Instance.SaveProgress();
                     }
-                    return (new ExecutedTransition(transition, candidateUpload));
+                    return new ExecutedTransition(transition, candidateUpload);
                 }
             }
         }

@@ -168,7 +168,6 @@ public class DisplayManager : MonoBehaviour
 
             string typeName = string.Empty;
             string subName = string.Empty;
-            string name = characterName;
             string text = FormatContent(content);
 
             if (RecordManager.Instance.isListening)
@@ -191,7 +190,7 @@ public class DisplayManager : MonoBehaviour
                 }
 
             }
-            this.currentLayout.UpdateTexts(typeName, subName, name, text);
+            this.currentLayout.UpdateTexts(typeName, subName, characterName, text);
 
 
             string currentCharacterId = currentCharacterData == null ? string.Empty : currentCharacterData.id;

@@ -39,7 +39,7 @@ public class LocalizationManager : MonoBehaviour
 
         if (PlayerPrefs.HasKey("ClosedCaptions"))
         {
-            closedCaptions = PlayerPrefs.GetInt("ClosedCaptions") == 1 ? true : false;
+            closedCaptions = PlayerPrefs.GetInt("ClosedCaptions") == 1;
         }
         else
         {

@@ -125,7 +125,7 @@ public class MenuManager : MonoBehaviour
         mainMenuCanvas.SetActive(false);
         gameCanvas.SetActive(true);
         // The radial menu is shown only in the gesture control scheme.
-        radialMenuMapper.gameObject.SetActive(true && ShouldEnableRadialMenuMapper);
+        radialMenuMapper.gameObject.SetActive(ShouldEnableRadialMenuMapper);
         if (ShoudHandlePhysicalButtonMapper)
         {
             EnableInGameMapper();
@@ -189,7 +189,7 @@ public class MenuManager : MonoBehaviour
     public void HidePause()
     {
         pauseMenuCanvas.SetActive(false);
-        radialMenuMapper.gameObject.SetActive(true && ShouldEnableRadialMenuMapper);
+        radialMenuMapper.gameObject.SetActive(ShouldEnableRadialMenuMapper);
         if (ShoudHandlePhysicalButtonMapper)
         {
             EnableInGameMapper();

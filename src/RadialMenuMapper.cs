@@ -169,10 +169,8 @@ public class RadialMenuMapper : MonoBehaviour
             return;
         }
 
-        Vector3 differenceInPosition = (mousePosition - touchStartData);
-        float difference = differenceInPosition.sqrMagnitude;
-
-        float distanceToCenter = difference;
+        Vector3 differenceInPosition = mousePosition - touchStartData;
+        float distanceToCenter = differenceInPosition.sqrMagnitude;
 
         if (distanceToCenter < CenterRadiusSquared)
         {

@@ -57,7 +57,7 @@ public class SelectableHighlightManager : MonoBehaviour
                 frame.gameObject.SetActive(true);
                 // Reparenting with worldPositionStays false places the frame in the target's local
                 // space, so it fits the target's rect.
-                frame.transform.SetParent((RectTransform)targetRT.transform, false);
+                frame.transform.SetParent(targetRT, false);
                 frame.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, targetRT.rect.height);
                 frame.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, targetRT.rect.width);
             }

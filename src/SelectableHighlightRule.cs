@@ -119,7 +119,7 @@ public class SelectableHighlightRule : MonoBehaviour, IPointerEnterHandler
             scrollRect.viewport = (RectTransform)scrollRect.transform;
         }
 
-        RectTransform viewTransform = (RectTransform)scrollRect.viewport.transform;
+        RectTransform viewTransform = scrollRect.viewport;
         Vector3[] viewportCorners = new Vector3[4];
         viewTransform.GetWorldCorners(viewportCorners);
 

@@ -177,13 +177,10 @@ public class Station : MonoBehaviour {
         // A non-audiomatic station with no cached upload returns here, so the sequence isn't
         // replaced and OnEnter isn't invoked.
         if(audiomatic == false) return;
-        Upload cache = UploadManager.Instance.GetLatestUpload();
-
-        replayCache = cache;
+        replayCache = UploadManager.Instance.GetLatestUpload();
       }
       audioGroup.SetBedLock("replay", true, 0);
-      Sequence uploadSequence;
-      uploadSequence = SequenceManager.Instance.Get(replayCache.sequence_id);
+      Sequence uploadSequence = SequenceManager.Instance.Get(replayCache.sequence_id);
 
       // A new Sequence object takes the upload's content, so the instance returned by
       // SequenceManager isn't the one changed below.

@@ -217,7 +217,7 @@ public class DisplayManager : MonoBehaviour
 
             // Three phases of the loop timeout value. Up to 3.83 the bubble fades toward white.
             // From 3.83 to 4.83 the fourth argument drops from 1 to 0. After that the fifth
-            // argument falls from 1 to 0 by 6.0, since 4.83 + 1.17 = 6.0.
+            // argument falls from 1 to 0 by 6.0.
             var elapsed = TimeLoopManager.Instance.loopTimeout.GetCurrentValue();
             if (elapsed <= 3.83f)
             {
@@ -229,7 +229,7 @@ public class DisplayManager : MonoBehaviour
             }
             else
             {
-                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 0, 1 -Mathf.Clamp((elapsed - 4.83f) / 1.1700001f, 0, 1));
+                currentLayout.ApplyStyleForTimeloop(Color.white, Color.clear, 0f, 0, 1 -Mathf.Clamp((elapsed - 4.83f) / (6f - 4.83f), 0, 1));
             }
         }
         else

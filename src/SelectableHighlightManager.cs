@@ -16,8 +16,7 @@ public class SelectableHighlightManager : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        GameObject frameGO = GameObject.Instantiate(frameTemplate);
-        frame = frameGO.transform as RectTransform;
+        frame = GameObject.Instantiate(frameTemplate).transform as RectTransform;
     }
     // Update is called once per frame
     void Update()
